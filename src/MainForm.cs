@@ -35,7 +35,7 @@ namespace FileOrganiser
 
         private StringCollection scCBFiles = new StringCollection();
         private List<FileInfoEx> lsCBItems = new List<FileInfoEx>();
-        private HashSetEx<string> hsCFolders = new HashSetEx<string>();
+        private HashSetEx<string> hsCFolders = new HashSetEx<string>(null);
 
         private Wizzard Wizz = null;
 
@@ -618,7 +618,7 @@ namespace FileOrganiser
                         // first match.
                         return;
                     }
-                    if (e == EChange.NEW && M.Type != MaskFactory.EType.FIXED)
+                    if (e == EChange.NEW && M.Type != MaskFactory.EType.SYSTEM)
                     {
                         toolStripComboBoxExts.Items.Insert(i, new CBItem() { Text = mask.ToString(), Data = mask });
                         return;

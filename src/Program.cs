@@ -126,10 +126,10 @@ namespace FileOrganiser
             }
 
             // The folder of the running executable is found by cutting the last segment off the
-            // assembly path at backslashes. For example, C:\Apps\Tool\x.exe gives C:\Apps\Tool.
-            List<String> Paths = Assembly.GetExecutingAssembly().Location.Split('\\').ToList();
+            // assembly path at backslashes or slashes. For example, C:\Apps\Tool\x.exe gives C:\Apps\Tool.
+            List<String> Paths = Assembly.GetExecutingAssembly().Location.Split('\\', '/').ToList();
             Paths.RemoveAt(Paths.Count - 1);
-            Program.Path = String.Join("\\", Paths.ToArray());
+            Program.Path = String.Join(System.IO.Path.DirectorySeparatorChar.ToString(), Paths.ToArray());
             // Settings and the licence file are kept under the shared application data folder
             // rather than next to the executable.
             Program.WritePath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\" + Program.AppName;

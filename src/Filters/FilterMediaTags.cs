@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using FileOrganiser.Data;
 using FileOrganiser.Cultures;
 using FileOrganiser.Formatters;
-using FileOrganiser.Sorting;
 
 namespace FileOrganiser.Filters
 {

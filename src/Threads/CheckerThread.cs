@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using FileOrganiser.Classes;
 using EnigmaNS;
+using FileOrganiser.RoutineUpdate;
 using System.Xml;
 using System.Management;
 using System.Windows.Forms;

@@ -3,10 +3,8 @@ using System.Windows.Forms;
 
 using FileOrganiser.Controls;
 using FileOrganiser.Actions;
-using Filenames = FileOrganiser.Actions.Filenames;
 using FileOrganiser.Cultures;
 using FileOrganiser.Classes;
-using FileOrganiser.Backend;
 
 namespace FileOrganiser.Wizzards
 {

@@ -97,7 +97,7 @@ namespace FileOrganiser.Wizzards
                         switch (e)
                         {
                             case EChange.NEW:
-                                if (m.Type == EMASK.ALL)
+                                if (m.Type == MaskFactory.EType.SYSTEM)
                                 {
                                     // ALL-type rows are passed over so the new mask is not placed
                                     // ahead of them.

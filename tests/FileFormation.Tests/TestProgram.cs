@@ -1,6 +1,13 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using FileOrganiser;
+using FileOrganiser.Filters;
+using FileOrganiser.Formatters;
+using FileOrganiser.Licenses;
+using FileOrganiser.Masks;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -21,7 +28,67 @@ namespace FileFormation.Tests
             Program.Path = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\');
             Program.WritePath = NewFolder();
             Program.Config.Load(Program.WritePath, Program.AppName + ".exe.config");
+            Program.License = new License() { sAppName = Program.AppName, sAppFolderLocation = Program.WritePath, sAppLicenseFile = Program.WritePath + "/app.lic", sLicenseURL = Program.LicenseURL, sPaymentURL = Program.PaymentURL };
             bLoaded = true;
+        }
+
+        /// <summary>
+        /// Starts a main window as Program.Main does, on its own UI thread, runs the job on another
+        /// thread once the window is shown, then closes the window through File > Close and waits
+        /// for its message loop to end.
+        /// </summary>
+        public static void WithMainForm(Action<MainForm> job)
+        {
+            Load();
+            Exception error = null;
+            Thread ui = new Thread(() =>
+            {
+                Program.SplashScreen = new FileOrganiser.Splash.SplashScreen();
+                Program.SplashScreen.Display();
+                MainForm form = Program.MainForm = new MainForm();
+                form.Shown += (s, e) => new Thread(() =>
+                {
+                    try { job(form); }
+                    catch (Exception ex) { error = ex; }
+                    Do(f => Field<ToolStripMenuItem>(f, "closeToolStripMenuItem").PerformClick());
+                }).Start();
+                Application.Run(form);
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(120000), "the main window did not close");
+            // A closed window stays subscribed to the program-wide events: let the next one be alone.
+            MaskFactory.OnMaskChange = null;
+            FilterFactory.OnFilterChange = null;
+            FormatterFactory.OnFormatterChange = null;
+            Program.License.OnLicenseChange = null;
+            if (error != null)
+                throw new Exception("job failed", error);
+        }
+
+        /// <summary>Runs a call on the main window's UI thread.</summary>
+        public static T Do<T>(Func<MainForm, T> call)
+        {
+            return (T)Program.MainForm.Invoke(call, Program.MainForm);
+        }
+
+        public static void Do(Action<MainForm> call)
+        {
+            Program.MainForm.Invoke(call, Program.MainForm);
+        }
+
+        /// <summary>Waits until the condition, checked on the UI thread, holds.</summary>
+        public static void WaitFor(Func<MainForm, bool> condition)
+        {
+            for (int i = 0; i < 300 && !Do(condition); i++)
+                Thread.Sleep(100);
+            Assert.True(Do(condition), "timed out waiting");
+        }
+
+        /// <summary>A private field of the main window, such as a menu item.</summary>
+        public static T Field<T>(object o, string sName)
+        {
+            return (T)o.GetType().GetField(sName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
         }
 
         public static string NewFolder()

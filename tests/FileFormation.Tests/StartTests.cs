@@ -1,0 +1,31 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using FileOrganiser;
+using FileOrganiser.Controls;
+using Xunit;
+
+namespace FileFormation.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void Main_window_starts_as_the_demo_with_the_wizard_and_File_Close_saves_the_settings()
+        {
+            string sTitle = null;
+            bool bWizard = false;
+            TestProgram.WithMainForm(form =>
+            {
+                TestProgram.WaitFor(f => TestProgram.Field<TabControlEx>(f, "Wizz").Mode != TabControlEx.EMode.NONE);
+                sTitle = TestProgram.Do(f => f.Text);
+                bWizard = TestProgram.Do(f => TestProgram.Field<TabControlEx>(f, "Wizz").Visible);
+            });
+            Program.Config.Save(false);
+
+            Assert.EndsWith(" - Demo version", sTitle);
+            Assert.True(bWizard);
+            Assert.True(Program.MainForm.IsDisposed);
+            Assert.Contains("CheckerDate", File.ReadAllText(Path.Combine(Program.WritePath, "FileFormation.exe.config")));
+        }
+    }
+}

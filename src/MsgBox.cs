@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -33,38 +34,46 @@ namespace FileOrganiser
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterParent;
             MinimizeBox = MaximizeBox = ShowInTaskbar = false;
-            AutoSize = true;
-            AutoSizeMode = AutoSizeMode.GrowAndShrink;
 
-            FlowLayoutPanel pnlButtons = new FlowLayoutPanel() { FlowDirection = FlowDirection.RightToLeft, Dock = DockStyle.Bottom, AutoSize = true, Padding = new Padding(8) };
+            List<Button> lsButtons = new List<Button>();
             switch (buttons)
             {
-                case MessageBoxButtons.YesNo: AddButtons(pnlButtons, DialogResult.No, Texts.MsgBox_No, DialogResult.Yes, Texts.MsgBox_Yes); break;
-                case MessageBoxButtons.YesNoCancel: AddButtons(pnlButtons, DialogResult.Cancel, Texts.MsgBox_Cancel, DialogResult.No, Texts.MsgBox_No, DialogResult.Yes, Texts.MsgBox_Yes); break;
-                case MessageBoxButtons.OKCancel: AddButtons(pnlButtons, DialogResult.Cancel, Texts.MsgBox_Cancel, DialogResult.OK, Texts.MsgBox_OK); break;
-                default: AddButtons(pnlButtons, DialogResult.OK, Texts.MsgBox_OK); break;
+                case MessageBoxButtons.YesNo: AddButtons(lsButtons, DialogResult.No, Texts.MsgBox_No, DialogResult.Yes, Texts.MsgBox_Yes); break;
+                case MessageBoxButtons.YesNoCancel: AddButtons(lsButtons, DialogResult.Cancel, Texts.MsgBox_Cancel, DialogResult.No, Texts.MsgBox_No, DialogResult.Yes, Texts.MsgBox_Yes); break;
+                case MessageBoxButtons.OKCancel: AddButtons(lsButtons, DialogResult.Cancel, Texts.MsgBox_Cancel, DialogResult.OK, Texts.MsgBox_OK); break;
+                default: AddButtons(lsButtons, DialogResult.OK, Texts.MsgBox_OK); break;
             }
 
-            FlowLayoutPanel pnlMessage = new FlowLayoutPanel() { Dock = DockStyle.Top, AutoSize = true, Padding = new Padding(12) };
+            int iLeft = 16;
             Icon sysIcon = GetIcon(icon);
             if (sysIcon != null)
-                pnlMessage.Controls.Add(new PictureBox() { Image = sysIcon.ToBitmap(), SizeMode = PictureBoxSizeMode.AutoSize });
-            pnlMessage.Controls.Add(new Label() { Text = text, AutoSize = true, MaximumSize = new Size(480, 0), Padding = new Padding(8, 8, 0, 0) });
+            {
+                Controls.Add(new PictureBox() { Image = sysIcon.ToBitmap(), Bounds = new Rectangle(16, 16, 32, 32) });
+                iLeft = 64;
+            }
+            Label lbText = new Label() { Text = text, AutoSize = true, MaximumSize = new Size(480, 0), Location = new Point(iLeft, 20) };
+            Controls.Add(lbText);
 
-            Controls.Add(pnlMessage);
-            Controls.Add(pnlButtons);
+            // The text and the buttons decide the size: the buttons sit below it, on the right.
+            Size szText = lbText.GetPreferredSize(Size.Empty);
+            int iWidth = Math.Max(iLeft + szText.Width, lsButtons.Count * 88) + 16;
+            int iTop = Math.Max(20 + szText.Height, 48) + 16;
+            for (int i = 0; i < lsButtons.Count; i++)
+                lsButtons[i].Bounds = new Rectangle(iWidth - (i + 1) * 88, iTop, 80, 26);
+            Controls.AddRange(lsButtons.ToArray());
+            ClientSize = new Size(iWidth, iTop + 34);
         }
 
         /// <summary>
-        /// Adds the buttons right to left from (result, text) pairs; the last one added is the
-        /// default button and the first one the cancel button.
+        /// Makes the buttons right to left from (result, text) pairs; the last one is the default
+        /// button and the first one the cancel button.
         /// </summary>
-        private void AddButtons(FlowLayoutPanel pnl, params object[] pairs)
+        private void AddButtons(List<Button> lsButtons, params object[] pairs)
         {
             for (int i = 0; i < pairs.Length; i += 2)
             {
                 Button btn = new Button() { DialogResult = (DialogResult)pairs[i], Text = (string)pairs[i + 1] };
-                pnl.Controls.Add(btn);
+                lsButtons.Add(btn);
                 if (i == 0)
                     CancelButton = btn;
                 AcceptButton = btn;

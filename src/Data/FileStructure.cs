@@ -290,7 +290,7 @@ namespace FileOrganiser.Data
 					// returned instead.
 					FileInfoEx fie2 = hsFileInfos.Find(delegate(FileInfoEx f)
 					{
-						return f.Equals(fie);
+						return f.Equal(fie);
 					});
 					if (fie2 == null)
 					{

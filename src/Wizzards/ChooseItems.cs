@@ -117,6 +117,37 @@ namespace FileOrganiser.Wizzards
             }
         }
 
+        private void btnLoadPaste_Click(object sender, EventArgs e)
+        {
+            System.Collections.Specialized.StringCollection scFiles = Clipboard.GetFileDropList();
+            string[] asFiles = new string[scFiles.Count];
+            scFiles.CopyTo(asFiles, 0);
+            LoadItems(asFiles);
+        }
+
+        private void btnDrop_DragEnter(object sender, DragEventArgs e)
+        {
+            e.Effect = e.Data.GetDataPresent(DataFormats.FileDrop) ? DragDropEffects.Copy : DragDropEffects.None;
+        }
+
+        private void btnDrop_DragDrop(object sender, DragEventArgs e)
+        {
+            LoadItems(e.Data.GetData(DataFormats.FileDrop) as string[]);
+        }
+
+        /// <summary>
+        /// Pasted or dropped files replace the items and move on, like a choice of files.
+        /// </summary>
+        private void LoadItems(string[] asItems)
+        {
+            if (asItems != null && asItems.Length > 0)
+            {
+                Wizzard wz = (Wizzard)TabControl;
+                wz.Info.Items = new List<string>(asItems);
+                wz.LoadTab(wz.GetNext());
+            }
+        }
+
         private void ChooseItems_VisibleChanged(object sender, EventArgs e)
         {
             if (Visible)
@@ -179,6 +210,7 @@ namespace FileOrganiser.Wizzards
             this.btnLoadPaste.FlatAppearance.BorderColor = Color.FromArgb(127, 157, 185);
             this.btnLoadPaste.Name = "btnLoadPaste";
             this.btnLoadPaste.UseVisualStyleBackColor = false;
+            this.btnLoadPaste.Click += new EventHandler(this.btnLoadPaste_Click);
             // 
             // btnDrop
             // 
@@ -187,6 +219,9 @@ namespace FileOrganiser.Wizzards
             this.btnDrop.FlatAppearance.BorderColor = Color.FromArgb(127, 157, 185);
             this.btnDrop.Name = "btnDrop";
             this.btnDrop.UseVisualStyleBackColor = false;
+            this.btnDrop.AllowDrop = true;
+            this.btnDrop.DragEnter += new DragEventHandler(this.btnDrop_DragEnter);
+            this.btnDrop.DragDrop += new DragEventHandler(this.btnDrop_DragDrop);
             // 
             // ChooseItems
             // 

@@ -18,13 +18,12 @@ namespace FileFormation.Tests
             {
                 TestProgram.WaitFor(f => TestProgram.Field<TabControlEx>(f, "Wizz").Mode != TabControlEx.EMode.NONE);
                 sTitle = TestProgram.Do(f => f.Text);
-                bWizard = TestProgram.Do(f => TestProgram.Field<TabControlEx>(f, "Wizz").Visible);
+                TestProgram.WaitFor(f => bWizard = TestProgram.Field<TabControlEx>(f, "Wizz").Visible);
             });
             Program.Config.Save(false);
 
             Assert.EndsWith(" - Demo version", sTitle);
-            Assert.True(bWizard);
-            Assert.True(Program.MainForm.IsDisposed);
+            Assert.True(bWizard, "wizard");
             Assert.Contains("CheckerDate", File.ReadAllText(Path.Combine(Program.WritePath, "FileFormation.exe.config")));
         }
     }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -75,6 +77,43 @@ namespace FileFormation.Tests
         public static void Do(Action<MainForm> call)
         {
             Program.MainForm.Invoke(call, Program.MainForm);
+        }
+
+        /// <summary>Queues a call on the UI thread without waiting, for calls that open a dialog.</summary>
+        public static void Post(Action<MainForm> call)
+        {
+            Program.MainForm.BeginInvoke(call, Program.MainForm);
+        }
+
+        /// <summary>Waits for the program's message box and answers it.</summary>
+        public static string Answer(DialogResult result)
+        {
+            Form box = null;
+            WaitFor(f => (box = FindOpen<MsgBox>()) != null);
+            return Do(f => { string sText = box.Controls.OfType<Label>().First().Text; box.DialogResult = result; return sText; });
+        }
+
+        public static T FindOpen<T>() where T : Form
+        {
+            return Application.OpenForms.OfType<T>().FirstOrDefault(o => o.Visible);
+        }
+
+        /// <summary>Calls a private method of an object.</summary>
+        public static object Call(object o, string sName, params object[] args)
+        {
+            return o.GetType().GetMethod(sName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, args.Select(a => a.GetType()).ToArray(), null).Invoke(o, args);
+        }
+
+        /// <summary>The paths of the tree's leaves, such as "2020/05/14".</summary>
+        public static List<string> Leaves(TreeNodeCollection nodes)
+        {
+            List<string> lsLeaves = new List<string>();
+            foreach (TreeNode tn in nodes)
+                if (tn.Nodes.Count == 0)
+                    lsLeaves.Add(tn.Text);
+                else
+                    lsLeaves.AddRange(Leaves(tn.Nodes).Select(s => tn.Text + "/" + s));
+            return lsLeaves;
         }
 
         /// <summary>Waits until the condition, checked on the UI thread, holds.</summary>

@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using FileOrganiser;
+using FileOrganiser.Controls;
+using FileOrganiser.Wizzards;
+using Xunit;
+using static FileFormation.Tests.TestProgram;
+
+namespace FileFormation.Tests
+{
+    /// <summary>
+    /// The main window's jobs on a folder dropped on it: organise, browse a group, remove,
+    /// refresh and clear.
+    /// </summary>
+    public class BrowseTests
+    {
+        private static string NewMedia()
+        {
+            string sFolder = NewFolder();
+            NewFile(sFolder, "a.txt", new DateTime(2020, 5, 14, 10, 0, 0));
+            NewFile(sFolder, "sub/b.txt", new DateTime(2021, 1, 2, 10, 0, 0));
+            System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(40, 30);
+            bmp.Save(System.IO.Path.Combine(sFolder, "c.png"), System.Drawing.Imaging.ImageFormat.Png);
+            System.IO.File.SetLastWriteTime(System.IO.Path.Combine(sFolder, "c.png"), new DateTime(2020, 5, 14, 11, 0, 0));
+            return sFolder;
+        }
+
+        /// <summary>Drops the folder on the window and finishes the wizard it opens.</summary>
+        private static void DropAndFinish(string sFolder)
+        {
+            Do(f => Call(f, "Paste", (object)new[] { sFolder }));
+            Do(f => Field<Button>(Field<TabControlEx>(f, "Wizz"), "btnFinish").PerformClick());
+        }
+
+        private static List<string> Tree()
+        {
+            return Do(f => Leaves(Field<TreeView>(f, "tvFolders").Nodes));
+        }
+
+        private static uint ThumbSession(MainForm f)
+        {
+            object thumbThread = Field<object>(f, "thumbThread");
+            return (uint)thumbThread.GetType().GetProperty("ThumbSession").GetValue(thumbThread);
+        }
+
+        private static ListViewEx List(MainForm f)
+        {
+            return Field<ListViewEx>(f, "lsFiles");
+        }
+
+        [Fact]
+        public void A_dropped_folder_is_organised_by_last_write_and_a_group_lists_its_files_with_icons_and_thumbnails()
+        {
+            WithMainForm(form =>
+            {
+                DropAndFinish(NewMedia());
+                WaitFor(f => Tree().Count == 2);
+                Assert.Equal(new[] { "2020/05/14", "2021/01/02" }, Tree().OrderBy(s => s));
+
+                Do(f => { TreeView tv = Field<TreeView>(f, "tvFolders"); tv.SelectedNode = tv.Nodes[0]; });
+                WaitFor(f => List(f).Items.Count == 2);
+                Assert.Equal(new[] { "a.txt", "c.png" }, Do(f => List(f).Items.Cast<ListViewItem>().Select(i => i.Text).OrderBy(s => s).ToArray()));
+                Assert.True(Do(f => List(f).Items.Cast<ListViewItem>().All(i => i.ImageIndex >= 0)));
+
+                // Thumbnails view: the image gets its own picture, the text file keeps its type icon.
+                Do(f => Field<ToolStripMenuItem>(f, "thumbToolStripMenuItem").PerformClick());
+                WaitFor(f => List(f).Items.Cast<ListViewItemEx>().All(i => i.ThumbSession == ThumbSession(f)));
+                Dictionary<string, int> dcIndex = Do(f => List(f).Items.Cast<ListViewItem>().ToDictionary(i => i.Text, i => i.ImageIndex));
+                Assert.NotEqual(dcIndex["a.txt"], dcIndex["c.png"]);
+                Assert.Equal(dcIndex["a.txt"], Do(f => f.imageLists[FileOrganiser.Classes.ImageLs.EIconSize.e96x96].GetIndex(".txt")));
+            });
+        }
+
+        [Fact]
+        public void Files_pasted_or_dropped_on_the_wizard_items_page_become_its_items_and_it_moves_on()
+        {
+            WithMainForm(form =>
+            {
+                string sFolder = NewMedia();
+                Wizzard wz = Do(f => Field<Wizzard>(f, "Wizz"));
+                Do(f => { wz.Flow((uint)(Wizzard.ETab.ITEMS | Wizzard.ETab.FILTERS | Wizzard.ETab.SUMMARY)); wz.LoadTab((uint)Wizzard.ETab.ITEMS); });
+                Control btnDrop = Do(f => Field<Control>(wz.Menu[(uint)Wizzard.ETab.ITEMS], "btnDrop"));
+                DataObject data = new DataObject(DataFormats.FileDrop, new[] { sFolder });
+                Do(f => Call(btnDrop, "OnDragDrop", new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy)));
+                Assert.Equal(new[] { sFolder }, wz.Info.ToArray());
+                Assert.Equal((uint)Wizzard.ETab.FILTERS, Do(f => wz.Tab));
+
+                Do(f => { wz.LoadTab((uint)Wizzard.ETab.ITEMS); Clipboard.SetFileDropList(new System.Collections.Specialized.StringCollection { sFolder + "/a.txt" }); });
+                Button btnPaste = Do(f => Field<Button>(wz.Menu[(uint)Wizzard.ETab.ITEMS], "btnLoadPaste"));
+                WaitFor(f => btnPaste.Enabled);
+                Do(f => btnPaste.PerformClick());
+                Assert.Equal(new[] { sFolder + "/a.txt" }, wz.Info.ToArray());
+            });
+        }
+
+        [Fact]
+        public void Remove_takes_a_file_off_the_list_and_an_emptied_group_off_the_tree_Refresh_rebuilds_Clear_empties()
+        {
+            WithMainForm(form =>
+            {
+                DropAndFinish(NewMedia());
+                WaitFor(f => Tree().Count == 2);
+                Do(f => { TreeView tv = Field<TreeView>(f, "tvFolders"); tv.SelectedNode = tv.Nodes.Cast<TreeNode>().First(n => n.Text == "2021"); });
+                WaitFor(f => List(f).Items.Count == 1);
+
+                Do(f => { List(f).Items[0].Selected = true; List(f).Focus(); Call(f, "Remove", false); });
+                WaitFor(f => List(f).Items.Count == 0 && Tree().Count == 1);
+                Assert.Equal(new[] { "2020/05/14" }, Tree());
+
+                // Refresh organises the stored items again: the file is still on disk.
+                Post(f => Field<ToolStripMenuItem>(f, "refreshToolStripMenuItem").PerformClick());
+                Answer(DialogResult.Yes);
+                WaitFor(f => Tree().Count == 2);
+
+                Post(f => Field<ToolStripMenuItem>(f, "clearToolStripMenuItem").PerformClick());
+                Answer(DialogResult.Yes);
+                WaitFor(f => Tree().Count == 0);
+                Assert.True(Program.Config.dataOrganiser.Empty());
+            });
+        }
+    }
+}

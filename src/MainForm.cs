@@ -657,6 +657,16 @@ namespace FileOrganiser
         }
 
         /// <summary>
+        /// A formatter picked or changed in the Formatters tab regroups the tree when the current
+        /// filter uses it.
+        /// </summary>
+        public void OnFormatterChange(Formatters.IFormatter formatter, EChange e)
+        {
+            if (e == EChange.SELECT && Program.Config.filterFactory.Filter.GetFormatter() == formatter)
+                RefreshAll(Program.Config.filterFactory.Filter);
+        }
+
+        /// <summary>
         /// An open wizard takes focus first.
         /// </summary>
         private void SetFocus()
@@ -799,6 +809,7 @@ namespace FileOrganiser
             // if the index is not valid, we have an incorrect operation
             MaskFactory.OnMaskChange += new MaskFactory.OnMaskChangeDelegate(OnMaskChange);
             FilterFactory.OnFilterChange += new FilterFactory.OnFilterChangeDelegate(OnFilterChange);
+            Formatters.FormatterFactory.OnFormatterChange += new Formatters.FormatterFactory.OnFormatterChangeDelegate(OnFormatterChange);
             CheckImageList(imageList16x16);
             CheckImageList(imageList32x32);
 

@@ -365,9 +365,8 @@ namespace FileOrganiser.Filters
             try
             {
                 TagLib.File file = TagLib.File.Create(fi.FullName);
-                // Only image entries enter this block. Any other eMedia skips straight to the
-                // final null.
-                if (file != null && sTag.eMedia == FilterMediaUtil.EMedia.eImage)
+                // Each media kind reads its own tag in its case below.
+                if (file != null)
                 {
                     switch(sTag.eMedia)
                     {
@@ -469,9 +468,9 @@ namespace FileOrganiser.Filters
 
                                     case EImageTag.edt_DateTimeOriginal: // (216)	Indicates when the image was taken. Format is a nullable DateTime in the form YYYY:MM:dd HH:mm:ss.
                                         // DateTimeOriginal is only on the IFD tag type, so it is
-                                        // read from file.Tag cast to IFDTag rather than from
-                                        // imgTag. If the cast fails, the result is null.
-                                        TagLib.IFD.IFDTag idOrig = file.Tag as TagLib.IFD.IFDTag;
+                                        // read from the file's IFD tag rather than from imgTag.
+                                        // Without one, the result is null.
+                                        TagLib.IFD.IFDTag idOrig = file.GetTag(TagLib.TagTypes.TiffIFD) as TagLib.IFD.IFDTag;
                                         if (idOrig != null)
                                         {
                                             if (idOrig.DateTimeOriginal != null)
@@ -482,7 +481,7 @@ namespace FileOrganiser.Filters
                                     case EImageTag.edt_DateTimeDigitized: // (217)	Indicates when the image was digitized (scanned). Format is a nullable DateTime in the form YYYY:MM:dd HH:mm:ss.
                                         // Same rule as DateTimeOriginal: only an IFDTag gives a
                                         // value, any other tag type gives null.
-                                        TagLib.IFD.IFDTag idDigitized = file.Tag as TagLib.IFD.IFDTag;
+                                        TagLib.IFD.IFDTag idDigitized = file.GetTag(TagLib.TagTypes.TiffIFD) as TagLib.IFD.IFDTag;
                                         if (idDigitized != null)
                                         {
                                             if (idDigitized.DateTimeDigitized != null)
@@ -649,7 +648,7 @@ namespace FileOrganiser.Filters
                                     case EAudioTag.ebtVersion: // (44)	Describes metadata version contained in the file.
                                         // The version exists only on an ID3v2 tag. Any other tag
                                         // type gives null.
-                                        TagLib.Id3v2.Tag id32Tag = file.Tag as TagLib.Id3v2.Tag;
+                                        TagLib.Id3v2.Tag id32Tag = file.GetTag(TagLib.TagTypes.Id3v2) as TagLib.Id3v2.Tag;
                                         if (id32Tag != null)
                                             return id32Tag.Version;
                                         break;
@@ -657,7 +656,7 @@ namespace FileOrganiser.Filters
                                     case EAudioTag.ebIsCompilation: // (45)	Indicates whether a file is a compilation. Format is a boolean.
                                         // The compilation flag is read only from an Apple MPEG-4
                                         // tag. Other containers give null, not false.
-                                        TagLib.Mpeg4.AppleTag appleTag = file.Tag as TagLib.Mpeg4.AppleTag;
+                                        TagLib.Mpeg4.AppleTag appleTag = file.GetTag(TagLib.TagTypes.Apple) as TagLib.Mpeg4.AppleTag;
                                         if (appleTag != null)
                                             return appleTag.IsCompilation;
                                         break;
@@ -667,7 +666,7 @@ namespace FileOrganiser.Filters
                                         // per value. For example, ARTIST=A;B gives [ARTIST,A] and
                                         // [ARTIST,B]. A field with no values gives one pair
                                         // holding Program.Unknown, so no field is dropped.
-                                        TagLib.Ogg.XiphComment ogx = file.Tag as TagLib.Ogg.XiphComment;
+                                        TagLib.Ogg.XiphComment ogx = file.GetTag(TagLib.TagTypes.Xiph) as TagLib.Ogg.XiphComment;
                                         if (ogx != null)
                                         {
                                             List<List<string>> lstFields = new List<List<string>>();
@@ -689,7 +688,7 @@ namespace FileOrganiser.Filters
                                     case EAudioTag.esVendorId: // (47)	Vendor ID note this is usually used as a convenient identifier to let the user know the software that the file was created with. Format is a string.                                        
                                         // Vendor id is taken only from a Xiph comment. Other tag
                                         // types give null.
-                                        TagLib.Ogg.XiphComment ogx2 = file.Tag as TagLib.Ogg.XiphComment;
+                                        TagLib.Ogg.XiphComment ogx2 = file.GetTag(TagLib.TagTypes.Xiph) as TagLib.Ogg.XiphComment;
                                         if (ogx2 != null)
                                             return ogx2.VendorId;
                                         break;
@@ -721,7 +720,7 @@ namespace FileOrganiser.Filters
                                     case EVideoTag.ebIsCompilation:
                                         // Same rule as the audio case: only an Apple MPEG-4 tag
                                         // gives the compilation flag.
-                                        TagLib.Mpeg4.AppleTag appleTag = file.Tag as TagLib.Mpeg4.AppleTag;
+                                        TagLib.Mpeg4.AppleTag appleTag = file.GetTag(TagLib.TagTypes.Apple) as TagLib.Mpeg4.AppleTag;
                                         if (appleTag != null)
                                             return appleTag.IsCompilation;
                                         break;
@@ -729,7 +728,7 @@ namespace FileOrganiser.Filters
                                         // Same flattening as the audio comments: one pair per
                                         // value, with Program.Unknown for a field that has no
                                         // value.
-                                        TagLib.Ogg.XiphComment ogx = file.Tag as TagLib.Ogg.XiphComment;
+                                        TagLib.Ogg.XiphComment ogx = file.GetTag(TagLib.TagTypes.Xiph) as TagLib.Ogg.XiphComment;
                                         if (ogx != null)
                                         {
                                             List<List<string>> lstFields = new List<List<string>>();
@@ -748,7 +747,7 @@ namespace FileOrganiser.Filters
                                         }
                                         break;
                                     case EVideoTag.esVendorId:                                        
-                                        TagLib.Ogg.XiphComment ogx2 = file.Tag as TagLib.Ogg.XiphComment;
+                                        TagLib.Ogg.XiphComment ogx2 = file.GetTag(TagLib.TagTypes.Xiph) as TagLib.Ogg.XiphComment;
                                         if (ogx2 != null)
                                             return ogx2.VendorId;
                                         break;

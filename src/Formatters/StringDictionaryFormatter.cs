@@ -30,9 +30,9 @@ namespace FileOrganiser.Formatters
 
         public List<List<ISortValue>> GetLevels(object oData)
         {
-            // The cast assumes the data is an ICollection<ICollection<string>>; any other non-null
+            // The cast assumes the data is an ICollection<List<string>>, as the tag filters give; any other non-null
             // type throws InvalidCastException here rather than falling back to the unknown value.
-            if (oData == null || ((ICollection<ICollection<string>>)oData).Count == 0)
+            if (oData == null || ((ICollection<List<string>>)oData).Count == 0)
             {
                 // Null or empty input still yields one level holding a single unknown entry, so
                 // callers always get at least one level to place the file in.
@@ -51,7 +51,7 @@ namespace FileOrganiser.Formatters
             else
             {
                 List<List<ISortValue>> lLevels = new List<List<ISortValue>>();
-                foreach (ICollection<string> level in ((ICollection<ICollection<string>>)oData))
+                foreach (ICollection<string> level in ((ICollection<List<string>>)oData))
                 {
                     // A null inner collection keeps its position as an unknown entry, so the level
                     // indexes of the other collections stay unchanged.

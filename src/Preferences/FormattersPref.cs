@@ -21,7 +21,7 @@ namespace FileOrganiser.Preferences
         private static readonly string[] asParts = { "Year", "Month", "Day", "WeekDay", "Hour", "Minute", "Second" };
         private static readonly string[] asSeparators = { "sDateSeparator", "sTimeSeparator", "sWeekSeparator" };
 
-        private TableLayoutPanel table = new TableLayoutPanel() { Dock = DockStyle.Fill, ColumnCount = 2, AutoScroll = true };
+        private TableLayoutPanel table = new TableLayoutPanel() { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 2 };
         private ListBox lbFormats = new ListBox() { Dock = DockStyle.Fill, Height = 160, IntegralHeight = false };
         private List<Label> lsLabels = new List<Label>();
         private List<ComboBox> lsCombos = new List<ComboBox>();
@@ -120,6 +120,8 @@ namespace FileOrganiser.Preferences
             Field(FieldName(lsCombos.IndexOf(combo))).SetValue(Factory, ((CBItem)combo.SelectedItem).Data);
             bLoading = true;
             Factory.Refresh();
+            // Picking the layout again announces the change, so the tree is regrouped with it.
+            Factory.DateFormatter = Factory.DateFormatter;
             // The layout names show the new formats and separators.
             for (int i = 0; i < lbFormats.Items.Count; i++)
             {

@@ -64,6 +64,8 @@ namespace FileFormation.Tests
             FilterFactory.OnFilterChange = null;
             FormatterFactory.OnFormatterChange = null;
             Program.License.OnLicenseChange = null;
+            foreach (string sEvent in new[] { "onModeChanged", "onBeforeModeChange" })
+                typeof(Program).GetField(sEvent, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             if (error != null)
                 throw new Exception("job failed", error);
         }
@@ -117,11 +119,11 @@ namespace FileFormation.Tests
         }
 
         /// <summary>Waits until the condition, checked on the UI thread, holds.</summary>
-        public static void WaitFor(Func<MainForm, bool> condition)
+        public static void WaitFor(Func<MainForm, bool> condition, [System.Runtime.CompilerServices.CallerLineNumber] int iLine = 0)
         {
             for (int i = 0; i < 300 && !Do(condition); i++)
                 Thread.Sleep(100);
-            Assert.True(Do(condition), "timed out waiting");
+            Assert.True(Do(condition), "timed out waiting at line " + iLine);
         }
 
         /// <summary>A private field of the main window, such as a menu item.</summary>

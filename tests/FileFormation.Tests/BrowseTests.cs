@@ -27,18 +27,6 @@ namespace FileFormation.Tests
             return sFolder;
         }
 
-        /// <summary>Drops the folder on the window and finishes the wizard it opens.</summary>
-        private static void DropAndFinish(string sFolder)
-        {
-            Do(f => Call(f, "Paste", (object)new[] { sFolder }));
-            Do(f => Field<Button>(Field<TabControlEx>(f, "Wizz"), "btnFinish").PerformClick());
-        }
-
-        private static List<string> Tree()
-        {
-            return Do(f => Leaves(Field<TreeView>(f, "tvFolders").Nodes));
-        }
-
         private static uint ThumbSession(MainForm f)
         {
             object thumbThread = Field<object>(f, "thumbThread");
@@ -56,8 +44,7 @@ namespace FileFormation.Tests
             WithMainForm(form =>
             {
                 DropAndFinish(NewMedia());
-                WaitFor(f => Tree().Count == 2);
-                Assert.Equal(new[] { "2020/05/14", "2021/01/02" }, Tree().OrderBy(s => s));
+                WaitForTree("2020/05/14", "2021/01/02");
 
                 Do(f => { TreeView tv = Field<TreeView>(f, "tvFolders"); tv.SelectedNode = tv.Nodes[0]; });
                 WaitFor(f => List(f).Items.Count == 2);
@@ -101,7 +88,7 @@ namespace FileFormation.Tests
             WithMainForm(form =>
             {
                 DropAndFinish(NewMedia());
-                WaitFor(f => Tree().Count == 2);
+                WaitForTree("2020/05/14", "2021/01/02");
                 Do(f => { TreeView tv = Field<TreeView>(f, "tvFolders"); tv.SelectedNode = tv.Nodes.Cast<TreeNode>().First(n => n.Text == "2021"); });
                 WaitFor(f => List(f).Items.Count == 1);
 
@@ -112,11 +99,11 @@ namespace FileFormation.Tests
                 // Refresh organises the stored items again: the file is still on disk.
                 Post(f => Field<ToolStripMenuItem>(f, "refreshToolStripMenuItem").PerformClick());
                 Answer(DialogResult.Yes);
-                WaitFor(f => Tree().Count == 2);
+                WaitForTree("2020/05/14", "2021/01/02");
 
                 Post(f => Field<ToolStripMenuItem>(f, "clearToolStripMenuItem").PerformClick());
                 Answer(DialogResult.Yes);
-                WaitFor(f => Tree().Count == 0);
+                WaitForTree();
                 Assert.True(Program.Config.dataOrganiser.Empty());
             });
         }

@@ -26,42 +26,32 @@ namespace FileFormation.Tests
             return sFolder;
         }
 
-        private static void DropAndFinish(string sFolder)
-        {
-            Do(f => Call(f, "Paste", (object)new[] { sFolder }));
-            Do(f => Field<Button>(Field<TabControlEx>(f, "Wizz"), "btnFinish").PerformClick());
-        }
-
-        private static List<string> Tree()
-        {
-            return Do(f => Leaves(Field<TreeView>(f, "tvFolders").Nodes)).OrderBy(s => s).ToList();
-        }
-
         [Fact]
         public void Picking_a_filter_or_a_date_format_regroups_the_tree()
         {
             WithMainForm(form =>
             {
                 DropAndFinish(NewMedia());
-                WaitFor(f => Tree().Count == 2);
+                WaitForTree("2020/01/14", "2021/01/02");
 
                 IFilter types = Program.Config.filterFactory.Cast<IFilter>().First(fi => fi.GetName() == "Types");
                 Post(f => Call(f, "filterToolStripMenuItem_Click", new ToolStripMenuItem() { Tag = types }, EventArgs.Empty));
                 Answer(DialogResult.Yes);
-                WaitFor(f => Tree().SequenceEqual(new[] { ".csv", ".txt" }));
+                WaitForTree(".csv", ".txt");
 
                 Post(f => Call(f, "filterToolStripMenuItem_Click", new ToolStripMenuItem() { Tag = Program.Config.filterFactory.DefaultFilter }, EventArgs.Empty));
                 Answer(DialogResult.Yes);
-                WaitFor(f => Tree().Count == 2);
+                WaitForTree("2020/01/14", "2021/01/02");
 
                 // The Formatters tab: the month as its full name.
                 Do(f => f.radioRightToolStripButton(FileOrganiser.Preferences.Preferences.ETab.FORMATTERS, false));
                 ComboBox month = Do(f => Field<List<ComboBox>>(Field<TabControlEx>(f, "preferencesTab").Menu[(uint)FileOrganiser.Preferences.Preferences.ETab.FORMATTERS], "lsCombos")[1]);
                 Post(f => month.SelectedIndex = month.Items.Cast<CBItem>().ToList().FindIndex(i => (string)i.Data == "MMMM"));
                 Answer(DialogResult.Yes);
-                WaitFor(f => Tree().SequenceEqual(new[] { "2020/January/14", "2021/January/02" }));
-                Do(f => month.SelectedIndex = month.Items.Cast<CBItem>().ToList().FindIndex(i => (string)i.Data == "MM"));
+                WaitForTree("2020/January/14", "2021/January/02");
+                Post(f => month.SelectedIndex = month.Items.Cast<CBItem>().ToList().FindIndex(i => (string)i.Data == "MM"));
                 Answer(DialogResult.Yes);
+                WaitForTree("2020/01/14", "2021/01/02");
             });
         }
 
@@ -74,7 +64,7 @@ namespace FileFormation.Tests
                 ToolStripComboBoxEx combo = Do(f => Field<ToolStripComboBoxEx>(f, "toolStripComboBoxExts"));
                 Do(f => { combo.DropDownStyle = ComboBoxStyle.DropDown; combo.SelectedIndex = -1; combo.Text = "*.txt"; });
                 DropAndFinish(sFolder);
-                WaitFor(f => Tree().Count == 1);
+                WaitForTree("2020/01/14");
                 Assert.Equal(MaskFactory.EType.TEMP, Program.Config.maskFactory.Mask.Type);
 
                 // The Masks tab adds a mask that the combo offers at once.
@@ -93,11 +83,11 @@ namespace FileFormation.Tests
                 Post(f => Field<ToolStripMenuItem>(f, "clearToolStripMenuItem").PerformClick());
                 Answer(DialogResult.Yes);
                 // Clear ends by opening the wizard again.
-                WaitFor(f => Tree().Count == 0 && FindOpen<WaitForm>() == null && Field<TabControlEx>(f, "Wizz").Mode != TabControlEx.EMode.NONE);
+                WaitForTree();
+                WaitFor(f => Field<TabControlEx>(f, "Wizz").Mode != TabControlEx.EMode.NONE);
                 DropAndFinish(sFolder);
-                WaitFor(f => Tree().Count == 1);
-                Assert.Equal(new[] { "2021/01/02" }, Tree());
-                Do(f => combo.SelectedIndex = combo.Items.Cast<CBItem>().ToList().FindIndex(i => i.Data == Program.Config.maskFactory.AllMask));
+                WaitForTree("2021/01/02");
+                Do(f => Program.Config.maskFactory.Mask = Program.Config.maskFactory.AllMask);
             });
         }
 

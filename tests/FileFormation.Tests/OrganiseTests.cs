@@ -22,7 +22,7 @@ namespace FileFormation.Tests
         private int Organise(FileOrganiser.Masks.IMask mask, FileO.CancelDelegate cancel, params string[] asItems)
         {
             int iAdded = 0;
-            fileO.DoOrganise(new List<string>(asItems), mask, Program.Config.filterFactory.Filter,
+            fileO.DoOrganise(new List<string>(asItems), mask, Program.Config.filterFactory.DefaultFilter,
                 (lsLevels, fie, o) => { if (fie != null) { dcLevels[fie.fi.Name] = lsLevels; iAdded++; } return true; },
                 s => { }, cancel, null);
             return iAdded;
@@ -45,7 +45,7 @@ namespace FileFormation.Tests
         [Fact]
         public void DoOrganise_with_the_default_filter_and_mask_groups_by_year_month_day_of_last_write()
         {
-            Assert.Equal(3, Organise(Program.Config.maskFactory.Mask, null, NewMedia()));
+            Assert.Equal(3, Organise(Program.Config.maskFactory.AllMask, null, NewMedia()));
             Assert.Equal("2020/05/14", Path("a.txt"));
             Assert.Equal("2021/01/02", Path("b.jpg"));
         }
@@ -65,21 +65,21 @@ namespace FileFormation.Tests
         public void The_same_folder_added_twice_adds_no_file_twice()
         {
             string sFolder = NewMedia();
-            Assert.Equal(3, Organise(Program.Config.maskFactory.Mask, null, sFolder));
-            Assert.Equal(0, Organise(Program.Config.maskFactory.Mask, null, sFolder, sFolder));
+            Assert.Equal(3, Organise(Program.Config.maskFactory.AllMask, null, sFolder));
+            Assert.Equal(0, Organise(Program.Config.maskFactory.AllMask, null, sFolder, sFolder));
         }
 
         [Fact]
         public void A_cancelled_organise_stops_at_once()
         {
             int iAsked = 0;
-            Assert.Equal(1, Organise(Program.Config.maskFactory.Mask, () => dcLevels.Count > 0 && iAsked++ >= 0, NewMedia()));
+            Assert.Equal(1, Organise(Program.Config.maskFactory.AllMask, () => dcLevels.Count > 0 && iAsked++ >= 0, NewMedia()));
         }
 
         [Fact]
         public void Removing_a_file_keeps_its_group_removing_a_group_drops_it_with_its_files()
         {
-            Organise(Program.Config.maskFactory.Mask, null, NewMedia());
+            Organise(Program.Config.maskFactory.AllMask, null, NewMedia());
             List<KVItem<List<ISortValue>, List<FileInfoEx>>> lsReported = new List<KVItem<List<ISortValue>, List<FileInfoEx>>>();
             FileO.OnRemoveAllItemsDelegate report = (lsLevels, lsItems, o) => lsReported.Add(new KVItem<List<ISortValue>, List<FileInfoEx>>(lsLevels, lsItems));
 

@@ -34,31 +34,63 @@ namespace FileFormation.Tests
             bLoaded = true;
         }
 
+        private static Control uiHost;
+        private static Exception uiError;
+
         /// <summary>
-        /// Starts a main window as Program.Main does, on its own UI thread, runs the job on another
-        /// thread once the window is shown, then closes the window through File > Close and waits
-        /// for its message loop to end.
+        /// One UI thread, with one message loop, serves every main window of the run: Mono does
+        /// not always end a message loop whose window closed, nor start a new one cleanly after it.
+        /// </summary>
+        private static void StartUI()
+        {
+            if (uiHost != null)
+                return;
+            ManualResetEvent ready = new ManualResetEvent(false);
+            Thread ui = new Thread(() =>
+            {
+                Application.ThreadException += (s, e) => uiError = e.Exception;
+                uiHost = new Control();
+                uiHost.CreateControl();
+                ready.Set();
+                Application.Run();
+            }) { IsBackground = true };
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            ready.WaitOne();
+        }
+
+        /// <summary>
+        /// Starts a main window as Program.Main does, runs the job on another thread once the
+        /// window is shown, then closes the window through File > Close and waits until it is gone.
         /// </summary>
         public static void WithMainForm(Action<MainForm> job)
         {
             Load();
+            StartUI();
+            // Each window starts as the program does: nothing organised, default mask and filter.
+            Program.Config.dataOrganiser.Clear();
+            Program.Config.fileOrganiser.Clear();
+            Program.Config.maskFactory.Mask = Program.Config.maskFactory.AllMask;
+            Program.Config.filterFactory.Filter = Program.Config.filterFactory.DefaultFilter;
             Exception error = null;
-            Thread ui = new Thread(() =>
+            uiError = null;
+            ManualResetEvent closed = new ManualResetEvent(false);
+            Thread worker = new Thread(() =>
+            {
+                try { job(Program.MainForm); }
+                catch (Exception ex) { error = ex; }
+                Post(f => Field<ToolStripMenuItem>(f, "closeToolStripMenuItem").PerformClick());
+            });
+            uiHost.Invoke(new Action(() =>
             {
                 Program.SplashScreen = new FileOrganiser.Splash.SplashScreen();
                 Program.SplashScreen.Display();
                 MainForm form = Program.MainForm = new MainForm();
-                form.Shown += (s, e) => new Thread(() =>
-                {
-                    try { job(form); }
-                    catch (Exception ex) { error = ex; }
-                    Do(f => Field<ToolStripMenuItem>(f, "closeToolStripMenuItem").PerformClick());
-                }).Start();
-                Application.Run(form);
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(ui.Join(120000), "the main window did not close");
+                form.Shown += (s, e) => worker.Start();
+                form.Disposed += (s, e) => { DropIdleUpdates(); closed.Set(); };
+                form.Show();
+            }));
+            bool bClosed = closed.WaitOne(120000);
             // A closed window stays subscribed to the program-wide events: let the next one be alone.
             MaskFactory.OnMaskChange = null;
             FilterFactory.OnFilterChange = null;
@@ -68,6 +100,22 @@ namespace FileFormation.Tests
                 typeof(Program).GetField(sEvent, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             if (error != null)
                 throw new Exception("job failed", error);
+            if (uiError != null)
+                throw new Exception("the main window failed", uiError);
+            Assert.True(bClosed, "the main window did not close");
+        }
+
+        /// <summary>
+        /// Mono keeps one Idle event for all windows, and it still runs after a window is
+        /// disposed: the disposed window's UI updates leave it.
+        /// </summary>
+        private static void DropIdleUpdates()
+        {
+            object driver = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI").GetField("driver", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            FieldInfo idle = driver.GetType().GetField("Idle", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            foreach (Delegate handler in ((Delegate)idle.GetValue(driver))?.GetInvocationList() ?? new Delegate[0])
+                if (handler.Target != null && handler.Target.GetType().Name == "UIUpdate")
+                    idle.SetValue(driver, Delegate.Remove((Delegate)idle.GetValue(driver), handler));
         }
 
         /// <summary>Runs a call on the main window's UI thread.</summary>
@@ -104,6 +152,35 @@ namespace FileFormation.Tests
         public static object Call(object o, string sName, params object[] args)
         {
             return o.GetType().GetMethod(sName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, args.Select(a => a.GetType()).ToArray(), null).Invoke(o, args);
+        }
+
+        /// <summary>Drops the folder on the main window and finishes the wizard it opens.</summary>
+        public static void DropAndFinish(string sFolder)
+        {
+            Do(f => Call(f, "Paste", (object)new[] { sFolder }));
+            Button btnFinish = Do(f => Field<Button>(Field<Control>(f, "Wizz"), "btnFinish"));
+            WaitFor(f => btnFinish.Visible);
+            Do(f => btnFinish.PerformClick());
+        }
+
+        /// <summary>The sorted paths of the main window's tree leaves.</summary>
+        public static List<string> Tree()
+        {
+            return Do(f => Leaves(Field<TreeView>(f, "tvFolders").Nodes)).OrderBy(s => s).ToList();
+        }
+
+        /// <summary>
+        /// Waits until the tree holds these leaves and the organise pass has ended, its end
+        /// handler's check included (a later job started under that check's wait form would
+        /// cross it).
+        /// </summary>
+        public static void WaitForTree(params string[] asLeaves)
+        {
+            List<string> lsTree = null;
+            Func<MainForm, bool> done = f => (lsTree = Tree()).SequenceEqual(asLeaves.OrderBy(s => s)) && !Field<Panel>(f, "pnlOrganiseStatus").Visible && Field<WaitForm>(f, "wf") == null && Field<WaitForm>(f, "wfCheck") == null;
+            for (int i = 0; i < 300 && !Do(done); i++)
+                Thread.Sleep(100);
+            Assert.True(Do(done), "the tree holds " + string.Join(", ", lsTree));
         }
 
         /// <summary>The paths of the tree's leaves, such as "2020/05/14".</summary>

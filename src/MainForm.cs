@@ -4007,12 +4007,14 @@ namespace FileOrganiser
             // 
             resources.ApplyResources(this.exportCopyToolStripMenuItem1, "exportCopyToolStripMenuItem1");
             this.exportCopyToolStripMenuItem1.Name = "exportCopyToolStripMenuItem1";
+            this.exportCopyToolStripMenuItem1.Tag = "0";
             this.exportCopyToolStripMenuItem1.Click += new System.EventHandler(this.actionSelectToolStripMenuItem_Click);
             // 
             // exportMoveToolStripMenuItem1
             // 
             resources.ApplyResources(this.exportMoveToolStripMenuItem1, "exportMoveToolStripMenuItem1");
             this.exportMoveToolStripMenuItem1.Name = "exportMoveToolStripMenuItem1";
+            this.exportMoveToolStripMenuItem1.Tag = "1";
             this.exportMoveToolStripMenuItem1.Click += new System.EventHandler(this.actionSelectToolStripMenuItem_Click);
             // 
             // toolStripMenuItem9

@@ -152,7 +152,7 @@ namespace FileFormation.Tests
         public static object Call(object o, string sName, params object[] args)
         {
             // Parameters passed by reference, such as ProcessCmdKey's message, match their type too.
-            return o.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).First(m => m.Name == sName && m.GetParameters().Length == args.Length && m.GetParameters().Select(p => p.ParameterType.IsByRef ? p.ParameterType.GetElementType() : p.ParameterType).Zip(args, (t, a) => t.IsInstanceOfType(a)).Count(b => b) == args.Length).Invoke(o, args);
+            return o.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).First(m => m.Name == sName && m.GetParameters().Length == args.Length && m.GetParameters().Select(p => p.ParameterType.IsByRef ? p.ParameterType.GetElementType() : p.ParameterType).Zip(args, (t, a) => a == null || t.IsInstanceOfType(a)).Count(b => b) == args.Length).Invoke(o, args);
         }
 
         /// <summary>Drops the folder on the main window and finishes the wizard it opens.</summary>

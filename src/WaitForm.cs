@@ -57,12 +57,27 @@ namespace FileOrganiser
 
         private void WaitForm_Shown(object sender, EventArgs e)
         {
-            if (!whatToDo(ref oResult))
+            // Over a closing main window the wait steps aside before the work starts, and the work
+            // starts from the main loop once this dialog is gone (OnFormClosed): run from within the
+            // dialog, the work's call back to close the main window came inside the dialog's modal
+            // loop or the close in progress, and Mono's main loop then never ended.
+            if (bStepAside = OwnerClosing)
+                Finish(DialogResult.OK);
+            else if (!whatToDo(ref oResult))
                 Finish(DialogResult.Cancel);
-            else if (bDone || OwnerClosing)
+            else if (bDone)
                 Finish(DialogResult.OK);
             else
                 timer.Start();
+        }
+
+        private bool bStepAside = false;
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            base.OnFormClosed(e);
+            if (bStepAside)
+                Owner.BeginInvoke(new MethodInvoker(() => whatToDo(ref oResult)));
         }
 
         /// <summary>

@@ -31,8 +31,9 @@ namespace FileOrganiser.Controls
         {
             foreach (UIItem uiItem in Items)
             {
-                // Handlers run on every idle pass, so they should stay cheap.
-                if (uiItem.OnUIUpdate != null && uiItem.Idle)
+                // Handlers run on every idle pass, so they should stay cheap. Mono raises Idle
+                // once more after the main window is disposed: its items are left alone then.
+                if (uiItem.OnUIUpdate != null && uiItem.Idle && !(uiItem.Item is Control && (uiItem.Item as Control).IsDisposed))
                     uiItem.OnUIUpdate(uiItem.Item, new EventArgs());
             }
         }

@@ -1049,7 +1049,17 @@ namespace FileOrganiser
         }
         private void MainForm_Shown(object sender, EventArgs e)
         {
+            // The command line's /mask:NAME and /filter:NAME (lower-cased by Program) pick a mask
+            // and a filter by name, and /default organises the items with them at once.
+            foreach (IMask m in Program.Config.maskFactory)
+                if (Program.Mask != "" && m.Name.ToLower() == Program.Mask)
+                    Program.Config.maskFactory.Mask = m;
+            foreach (IFilter f in Program.Config.filterFactory)
+                if (Program.Filter != "" && f.GetName().ToLower() == Program.Filter)
+                    Program.Config.filterFactory.Filter = f;
             ShowWizzard(Program.Items,true, Wizzards.Wizzard.ETab.NONE);            
+            if (Program.Default && OnWizzardFinish(Wizz.Info))
+                Wizz.Display(TabControlEx.EMode.NONE);
         }
        
         private void CBSelectMask(IMask mask)

@@ -22,6 +22,7 @@ namespace FileOrganiser
         private CancelDelegate cancel;
         private CanCloseDelegate canClose;
         private bool bDone = false;
+        private bool bStepAside = false;
         private Button btnCancel;
         private Timer timer = new Timer() { Interval = 100 };
 
@@ -61,7 +62,8 @@ namespace FileOrganiser
             // starts from the main loop once this dialog is gone (OnFormClosed): run from within the
             // dialog, the work's call back to close the main window came inside the dialog's modal
             // loop or the close in progress, and Mono's main loop then never ended.
-            if (bStepAside = OwnerClosing)
+            bStepAside = OwnerClosing;
+            if (bStepAside)
                 Finish(DialogResult.OK);
             else if (!whatToDo(ref oResult))
                 Finish(DialogResult.Cancel);
@@ -70,8 +72,6 @@ namespace FileOrganiser
             else
                 timer.Start();
         }
-
-        private bool bStepAside = false;
 
         protected override void OnFormClosed(FormClosedEventArgs e)
         {

@@ -18,14 +18,6 @@ namespace FileFormation.Tests
     /// </summary>
     public class ActionTests
     {
-        private static string NewMedia()
-        {
-            string sFolder = NewFolder();
-            NewFile(sFolder, "a.txt", new DateTime(2020, 5, 14, 10, 0, 0));
-            NewFile(sFolder, "sub/b.txt", new DateTime(2021, 1, 2, 10, 0, 0));
-            return sFolder;
-        }
-
         private static TreeNode Node(MainForm f, string sText)
         {
             return Field<TreeView>(f, "tvFolders").Nodes.Cast<TreeNode>().First(n => n.Text == sText);

@@ -18,9 +18,7 @@ namespace FileFormation.Tests
     {
         private static string NewMedia()
         {
-            string sFolder = NewFolder();
-            NewFile(sFolder, "a.txt", new DateTime(2020, 5, 14, 10, 0, 0));
-            NewFile(sFolder, "sub/b.txt", new DateTime(2021, 1, 2, 10, 0, 0));
+            string sFolder = TestProgram.NewMedia();
             System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(40, 30);
             bmp.Save(System.IO.Path.Combine(sFolder, "c.png"), System.Drawing.Imaging.ImageFormat.Png);
             System.IO.File.SetLastWriteTime(System.IO.Path.Combine(sFolder, "c.png"), new DateTime(2020, 5, 14, 11, 0, 0));

@@ -217,6 +217,15 @@ namespace FileFormation.Tests
             return sFolder;
         }
 
+        /// <summary>A folder with a.txt written on 2020-05-14 and sub/b.txt on 2021-01-02.</summary>
+        public static string NewMedia()
+        {
+            string sFolder = NewFolder();
+            NewFile(sFolder, "a.txt", new DateTime(2020, 5, 14, 10, 0, 0));
+            NewFile(sFolder, "sub/b.txt", new DateTime(2021, 1, 2, 10, 0, 0));
+            return sFolder;
+        }
+
         public static string NewFile(string sFolder, string sName, DateTime dtWrite)
         {
             string sFile = Path.Combine(sFolder, sName);

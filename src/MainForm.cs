@@ -1958,8 +1958,8 @@ namespace FileOrganiser
         /// <summary>
         /// The first close request is cancelled and bClosing is set. A worker then wakes and joins
         /// every thread, and ThreadOnClose calls Close on the UI thread. That second request passes
-        /// because bClosing is already true. Invoke can complete because the wait form's modal loop
-        /// keeps pumping messages.
+        /// because bClosing is already true. Invoke can complete because the main loop keeps
+        /// pumping messages: the close's wait form is not shown (WaitForm.ShowDialog).
         /// </summary>
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {

@@ -22,7 +22,8 @@ namespace FileOrganiser
         private CancelDelegate cancel;
         private CanCloseDelegate canClose;
         private bool bDone = false;
-        private bool bStepAside = false;
+        // The main window whose close has had its wait stand aside.
+        private static IWin32Window closingOwner = null;
         private Button btnCancel;
         private Timer timer = new Timer() { Interval = 100 };
 
@@ -58,14 +59,7 @@ namespace FileOrganiser
 
         private void WaitForm_Shown(object sender, EventArgs e)
         {
-            // Over a closing main window the wait steps aside before the work starts, and the work
-            // starts from the main loop once this dialog is gone (OnFormClosed): run from within the
-            // dialog, the work's call back to close the main window came inside the dialog's modal
-            // loop or the close in progress, and Mono's main loop then never ended.
-            bStepAside = OwnerClosing;
-            if (bStepAside)
-                Finish(DialogResult.OK);
-            else if (!whatToDo(ref oResult))
+            if (!whatToDo(ref oResult))
                 Finish(DialogResult.Cancel);
             else if (bDone)
                 Finish(DialogResult.OK);
@@ -73,21 +67,22 @@ namespace FileOrganiser
                 timer.Start();
         }
 
-        protected override void OnFormClosed(FormClosedEventArgs e)
-        {
-            base.OnFormClosed(e);
-            if (bStepAside)
-                Owner.BeginInvoke(new MethodInvoker(() => whatToDo(ref oResult)));
-        }
-
         /// <summary>
-        /// A wait over the main window ends as soon as that window is closing: Windows takes an
-        /// owned dialog down with its closing owner, while Mono refuses to close a window that a
-        /// modal dialog disables, so the wait steps aside for the close to go through.
+        /// The close's own wait (the first one over the main window once it is closing) is not
+        /// shown, and its work starts from the main loop: Windows takes an owned dialog down with
+        /// its closing owner, while Mono refuses to close a window that a modal dialog disables,
+        /// and a call back to close that came inside the dialog's modal loop left Mono's main loop
+        /// running. Any later wait, such as the end check of the organise pass that the close
+        /// stops, is shown as usual, so its caller reads the work's result; the close waits for
+        /// those workers and comes only after that wait has ended.
         /// </summary>
-        private bool OwnerClosing
+        public new DialogResult ShowDialog(IWin32Window owner)
         {
-            get { return Owner != null && Owner == Program.MainForm && Program.MainForm.IsClosing(); }
+            if (owner != Program.MainForm || !Program.MainForm.IsClosing() || closingOwner == owner)
+                return base.ShowDialog(owner);
+            closingOwner = owner;
+            Program.MainForm.BeginInvoke(new MethodInvoker(() => whatToDo(ref oResult)));
+            return DialogResult.OK;
         }
 
         private void timer_Tick(object sender, EventArgs e)

@@ -26,5 +26,20 @@ namespace FileFormation.Tests
             Assert.True(bWizard, "wizard");
             Assert.Contains("CheckerDate", File.ReadAllText(Path.Combine(Program.WritePath, "FileFormation.exe.config")));
         }
+
+        [Fact]
+        public void File_Close_while_an_organise_pass_runs_stops_it_and_closes_the_window()
+        {
+            bool bOrganising = false;
+            TestProgram.WithMainForm(form =>
+            {
+                string sFolder = TestProgram.NewFolder();
+                for (int i = 0; i < 4000; i++)
+                    File.WriteAllText(Path.Combine(sFolder, i + ".txt"), "");
+                TestProgram.DropAndFinish(sFolder);
+                TestProgram.WaitFor(f => bOrganising = TestProgram.Field<Panel>(f, "pnlOrganiseStatus").Visible);
+            });
+            Assert.True(bOrganising, "the pass was running when File > Close was used");
+        }
     }
 }

@@ -49,6 +49,8 @@ namespace FileFormation.Tests
             Thread ui = new Thread(() =>
             {
                 Application.ThreadException += (s, e) => uiError = e.Exception;
+                // A worker thread's failure, such as one raised through its Invoke, counts too.
+                AppDomain.CurrentDomain.UnhandledException += (s, e) => uiError = e.ExceptionObject as Exception;
                 uiHost = new Control();
                 uiHost.CreateControl();
                 ready.Set();

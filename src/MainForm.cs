@@ -2654,9 +2654,10 @@ namespace FileOrganiser
 
         #region keys
         /// <summary>
-        /// Ctrl+A, C, X and V act only while the tree or the list has focus; the other Ctrl keys
-        /// act anywhere. Escape closes the topmost panel in this order: preferences, preview,
-        /// wizard. With none open, it asks whether to cancel organising.
+        /// Ctrl+A, C, X and V act only while the tree or the list has focus, V only while a file
+        /// list can be read, as for the Paste items; the other Ctrl keys act anywhere. Escape
+        /// closes the topmost panel in this order: preferences, preview, wizard. With none open,
+        /// it asks whether to cancel organising.
         /// </summary>
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
@@ -2688,7 +2689,7 @@ namespace FileOrganiser
                         }
                         break;
                     case Keys.V:
-                        if (tvFolders.Focused || lsFiles.Focused)
+                        if ((tvFolders.Focused || lsFiles.Focused) && ClipbioardListener.FileData)
                         {
                             Paste();
                             return true;

@@ -17,9 +17,18 @@ namespace FileOrganiser.Classes
         [DllImport("user32.dll")]
         private static extern bool RemoveClipboardFormatListener(IntPtr hwnd);
 
+        /// <summary>
+        /// Only a file list that can be read counts: Mono answers ContainsFileDropList for any
+        /// content, and reads another program's content as a null list, or fails to read it once
+        /// this process has put a list there itself.
+        /// </summary>
         public static bool FileData
         {
-            get { return Clipboard.ContainsFileDropList(); }
+            get
+            {
+                try { return Clipboard.ContainsFileDropList() && Clipboard.GetFileDropList() != null; }
+                catch (Exception) { return false; }
+            }
         }
 
         public static bool IsClipboardUpdated(Message m)

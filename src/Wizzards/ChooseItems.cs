@@ -119,6 +119,9 @@ namespace FileOrganiser.Wizzards
 
         private void btnLoadPaste_Click(object sender, EventArgs e)
         {
+            // A list that can't be read (under Mono, one from another program) is nothing to paste.
+            if (!ClipbioardListener.FileData)
+                return;
             System.Collections.Specialized.StringCollection scFiles = Clipboard.GetFileDropList();
             string[] asFiles = new string[scFiles.Count];
             scFiles.CopyTo(asFiles, 0);

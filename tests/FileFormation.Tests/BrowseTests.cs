@@ -81,6 +81,34 @@ namespace FileFormation.Tests
         }
 
         [Fact]
+        public void Paste_takes_the_programs_own_cut_and_nothing_from_text_another_program_copied()
+        {
+            WithMainForm(form =>
+            {
+                string sFile = NewMedia() + "/a.txt";
+                Wizzard wz = Do(f => Field<Wizzard>(f, "Wizz"));
+                ToolStripButton btnPaste = Do(f => Field<ToolStripButton>(f, "toolStripButtonPaste"));
+                Do(f => { Field<System.Collections.Specialized.StringCollection>(f, "scCBFiles").Add(sFile); Call(f, "OnSelectItemCutEnd"); });
+                WaitFor(f => btnPaste.Enabled);
+                Do(f => btnPaste.PerformClick());
+                Assert.Equal(new[] { sFile }, wz.Info.ToArray());
+
+                using (System.Diagnostics.Process xclip = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xclip", "-selection clipboard") { UseShellExecute = false, RedirectStandardInput = true }))
+                {
+                    xclip.StandardInput.Write("hello");
+                    xclip.StandardInput.Close();
+                    xclip.WaitForExit();
+                }
+                WaitFor(f => !btnPaste.Enabled);
+                Assert.False((bool)Do(f => { List(f).Focus(); return Call(f, "ProcessCmdKey", new Message(), Keys.Control | Keys.V); }));
+                Control page = Do(f => { wz.LoadTab((uint)Wizzard.ETab.ITEMS); return wz.Menu[(uint)Wizzard.ETab.ITEMS]; });
+                Do(f => Call(page, "btnLoadPaste_Click", page, EventArgs.Empty));
+                Assert.Equal(new[] { sFile }, wz.Info.ToArray());
+                Assert.Equal((uint)Wizzard.ETab.ITEMS, Do(f => wz.Tab));
+            });
+        }
+
+        [Fact]
         public void Remove_takes_a_file_off_the_list_and_an_emptied_group_off_the_tree_Refresh_rebuilds_Clear_empties()
         {
             WithMainForm(form =>

@@ -97,7 +97,8 @@ namespace FileOrganiser.Controls {
 			}
 			item = new ToolStripMenuItem(Group);
 			// Start and End equal Count before the heading is added, which is the index the
-			// heading gets; with 3 items, the heading lands at 3 and its group is empty.
+			// heading gets; with 3 items, the heading lands at 3, and the new item goes under it
+			// at 4 as in an existing group, End moving by one.
 			item.Tag = new SGInfo() { ID = Group, Start = menu.DropDownItems.Count, End = menu.DropDownItems.Count, Visible = bVisible };
 			item.Checked = bVisible;
 			if (bVisible) {
@@ -107,6 +108,9 @@ namespace FileOrganiser.Controls {
 			}
 			item.Click += new EventHandler(OnGroupClick);
 			menu.DropDownItems.Add(item);
+			newItem.Visible = bVisible;
+			((SGInfo)item.Tag).End += 1;
+			menu.DropDownItems.Insert(((SGInfo)item.Tag).End, newItem);
 		}
 		public class SGInfo {
 			public String ID { get; set; }

@@ -197,8 +197,8 @@ namespace FileOrganiser.Filters
         public object Clone()
         {
             // Cloning loads the library path again and creates a new add-in instance. Only the
-            // formatter is copied from this object.
-            return new CLFilter(sClassLibrary) { Formatter = (IFormatter)Formatter.Clone() };
+            // formatter is copied from this object; an add-in without one stays without.
+            return new CLFilter(sClassLibrary) { Formatter = Formatter == null ? null : (IFormatter)Formatter.Clone() };
         }
 
         /// <summary>

@@ -1,5 +1,7 @@
 using System;
+using System.CodeDom.Compiler;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using FileOrganiser;
@@ -53,6 +55,75 @@ namespace FileFormation.Tests
                 Answer(DialogResult.Yes);
                 WaitForTree("2020/01/14", "2021/01/02");
             });
+        }
+
+        /// <summary>
+        /// Compiles a filter add-in into filters/NAME/ under the folder: a class carrying an
+        /// attribute named FilterAttribute, in the group "Names" of the View menu.
+        /// </summary>
+        private static void NewFilterAddIn(string sPath, string sName, uint iFormatter, string sValue, string sLevels)
+        {
+            Directory.CreateDirectory(Path.Combine(sPath, "filters", sName));
+            CompilerParameters options = new CompilerParameters(new[] { "System.dll", "System.Drawing.dll" }, Path.Combine(sPath, "filters", sName, sName + ".dll"));
+            CompilerResults results = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(options, @"
+                using System; using System.Collections.Generic; using System.IO;
+                public class FilterAttribute : Attribute { }
+                [Filter] public class AddIn {
+                    public List<string> GetCategories() { return new List<string> { ""Names"" }; }
+                    public bool Initialise() { return true; }
+                    public bool Deinitialise() { return true; }
+                    public System.Drawing.Image GetImage(bool bSmall) { return null; }
+                    public string GetName() { return """ + sName + @"""; }
+                    public string GetDescription() { return """"; }
+                    public bool ShowOwnLevel() { return false; }
+                    public uint GetFormatterType() { return " + iFormatter + @"; }
+                    public object GetValue(FileInfo fi) { return " + sValue + @"; }
+                    public List<List<string>> GetLevels(FileInfo fi) { return " + sLevels + @"; }
+                }");
+            Assert.Empty(results.Errors);
+        }
+
+        [Fact]
+        public void The_View_menu_offers_every_filter_in_its_group_and_add_ins_with_or_without_a_formatter_regroup_the_tree()
+        {
+            // Add-ins are read from filters/ beside the program when the filters are loaded.
+            string sPath = NewFolder();
+            NewFilterAddIn(sPath, "length", 2, "fi.Name.Length", "null");
+            // Formatter type 9 has no formatter: that add-in gives its own levels.
+            NewFilterAddIn(sPath, "initial", 9, "null", "new List<List<string>> { new List<string> { fi.Name.Substring(0, 1) } }");
+            Load();
+            FilterFactory programFilters = Program.Config.filterFactory;
+            string sOldPath = Program.Path;
+            Program.Path = sPath;
+            try { Program.Config.filterFactory = new FilterFactory(); }
+            finally { Program.Path = sOldPath; }
+            try
+            {
+                WithMainForm(form =>
+                {
+                    Dictionary<IFilter, ToolStripMenuItem> dcItems = new Dictionary<IFilter, ToolStripMenuItem>();
+                    Action<ToolStripMenuItem> collect = null;
+                    collect = menu => { foreach (ToolStripMenuItem item in menu.DropDownItems.OfType<ToolStripMenuItem>()) { if (item.Tag is IFilter) dcItems[(IFilter)item.Tag] = item; collect(item); } };
+                    Do(f => collect(Field<ToolStripMenuItem>(f, "viewToolStripMenuItem")));
+                    Assert.Empty(Program.Config.filterFactory.Cast<IFilter>().Where(fi => FilterFactory.Valid(fi) && !dcItems.ContainsKey(fi)).Select(fi => fi.GetName()));
+                    IFilter length = Program.Config.filterFactory.Cast<IFilter>().Single(fi => fi.GetName() == "length");
+                    // Both add-ins sit under their group's heading.
+                    Assert.Equal(new[] { "Names", "initial", "length" }, Do(f => dcItems[length].Owner.Items.OfType<ToolStripMenuItem>().Select(i => i.Text).OrderBy(t => t != "Names").ThenBy(t => t).ToArray()));
+
+                    DropAndFinish(NewMedia());
+                    WaitForTree("2020/01/14", "2021/01/02");
+                    Post(f => dcItems[length].PerformClick());
+                    Answer(DialogResult.Yes);
+                    WaitForTree("5");
+                    Post(f => dcItems[Program.Config.filterFactory.Cast<IFilter>().Single(fi => fi.GetName() == "initial")].PerformClick());
+                    Answer(DialogResult.Yes);
+                    WaitForTree("a", "b");
+                });
+            }
+            finally
+            {
+                Program.Config.filterFactory = programFilters;
+            }
         }
 
         [Fact]

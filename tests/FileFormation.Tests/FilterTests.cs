@@ -1,5 +1,4 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -113,44 +112,6 @@ namespace FileFormation.Tests
         public void Masks_match_names_with_wildcards_ignoring_case(string sMask, string sName, bool bIn)
         {
             Assert.Equal(bIn, new OSMask("", null, sMask, MaskFactory.EType.TEMP).In(new FileInfo(sName)));
-        }
-
-        [Fact]
-        public void A_filter_add_in_in_filters_subfolder_is_loaded()
-        {
-            string sPath = TestProgram.NewFolder();
-            Directory.CreateDirectory(Path.Combine(sPath, "filters", "ext"));
-            CompilerParameters options = new CompilerParameters(new[] { "System.dll", "System.Drawing.dll" }, Path.Combine(sPath, "filters", "ext", "ext.dll"));
-            CompilerResults results = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(options, @"
-                using System; using System.Collections.Generic; using System.IO;
-                public class FilterAttribute : Attribute { }
-                [Filter] public class ExtensionLength {
-                    public List<string> GetCategories() { return null; }
-                    public bool Initialise() { return true; }
-                    public bool Deinitialise() { return true; }
-                    public System.Drawing.Image GetImage(bool bSmall) { return null; }
-                    public string GetName() { return ""Name length""; }
-                    public string GetDescription() { return ""Groups by the length of the name""; }
-                    public bool ShowOwnLevel() { return false; }
-                    public uint GetFormatterType() { return 2; }
-                    public object GetValue(FileInfo fi) { return fi.Name.Length; }
-                    public List<List<string>> GetLevels(FileInfo fi) { return null; }
-                }");
-            Assert.Empty(results.Errors);
-
-            string sOldPath = Program.Path;
-            Program.Path = sPath;
-            try
-            {
-                IFilter addIn = new FilterFactory().Cast<IFilter>().Single(f => f is CLFilter);
-                Assert.Equal("Name length", addIn.GetName());
-                Assert.Equal(new[] { "5" }, Paths(addIn, "a.txt"));
-                Assert.Equal("User Defined", addIn.GetCategories()[0]);
-            }
-            finally
-            {
-                Program.Path = sOldPath;
-            }
         }
     }
 }

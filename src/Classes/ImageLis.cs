@@ -40,8 +40,8 @@ namespace FileOrganiser.Classes
 				return s_dcExtImage[sKey];
 			}
 			// At most two attempts: if adding throws, a garbage collection runs before the retry.
-			// If both fail, the index returned is still Count - 1, which then points at the last
-			// existing image.
+			// If both fail, -1 is returned and the key is not recorded, so a later add tries again.
+			int iCount = iL.Images.Count;
 			for (int j = 1; j <= 2; j++)
 			{
 				try
@@ -56,7 +56,7 @@ namespace FileOrganiser.Classes
 					GC.Collect();
 				}
 			}
-			// The key is recorded even when both add attempts failed.
+			if (iL.Images.Count == iCount) return -1;
 			s_dcExtImage[sKey] = iL.Images.Count - 1;
 			s_lsIndexes.Add(iL.Images.Count - 1);
 			return iL.Images.Count - 1;
@@ -107,7 +107,7 @@ namespace FileOrganiser.Classes
 	}
 
 	/// <summary>
-	/// Keyed variant that stores keys in the ImageList itself and locks on its key collection; the
+	/// Keyed variant that stores keys in the ImageList itself and locks on the ImageList; the
 	/// constructor ignores its last argument.
 	/// </summary>
 	public class ImageLRem
@@ -123,7 +123,7 @@ namespace FileOrganiser.Classes
 
 		public int AddImage(Image img, String sKey)
 		{
-			int ret; lock (iL.Images.Keys)
+			int ret; lock (iL)
 			{
 				if (iL.Images.ContainsKey(sKey))
 				{
@@ -150,7 +150,7 @@ namespace FileOrganiser.Classes
 
 		public int AddImage(Image img)
 		{
-			lock (iL.Images.Keys)
+			lock (iL)
 			{
 				for (int j = 1; j <= 2; j++)
 				{
@@ -168,7 +168,7 @@ namespace FileOrganiser.Classes
 
 		public int GetIndex(String sKey)
 		{
-			lock (iL.Images.Keys)
+			lock (iL)
 			{
 				if (iL.Images.ContainsKey(sKey))
 				{

@@ -99,7 +99,7 @@ namespace FileOrganiser.Classes
 					}
 					return bm;
 				}
-				catch { }
+				catch { if (bm != null) bm.Dispose(); }
 			// Null input or a drawing failure yields a blank bitmap of the target size.
 			bm = new Bitmap(iW, iH);
 			return bm;

@@ -52,6 +52,7 @@ namespace FileOrganiser.Controls
             if (selected != null) selected.listbox.SelectedIndex = -1;
             selected = null;
             if (OnSelectionChange != null) OnSelectionChange.Invoke(this);
+            foreach (SAInfo si in list) { si.button.Dispose(); si.listbox.Dispose(); }
             list.Clear();
             this.Controls.Clear();
         }
@@ -63,7 +64,7 @@ namespace FileOrganiser.Controls
         private void OnGroupClick(object sender, EventArgs e)
         {
             if (current != null && current.button == sender) return;
-            // A null sender, as from Add, lays out again around the current group.
+            // A null sender, as from Add or a resize, lays out again around the current group.
             if (sender == null && current != null) sender = current.button;
             SAInfo oldCurrent = current;
             int yy = padding;
@@ -240,7 +241,7 @@ namespace FileOrganiser.Controls
 
         private void Accordeon_Resize(object sender, EventArgs e)
         {
-            if (current != null) OnGroupClick(current.button, new EventArgs());
+            if (current != null) OnGroupClick(null, new EventArgs());
         }
 
         private void DblClick(object sender, EventArgs e)

@@ -15,9 +15,8 @@ namespace FileOrganiser.Controls
 		public ImageList ILIcons = new ImageList();
 		
 		/// <summary>
-		/// Holds one image index per Add or Insert call, in call order. It is indexed by item
-		/// position when drawing, so after an Insert before existing items the icons no longer line
-		/// up with the items.
+		/// Holds one image index per Add or Insert call, at the position given to its item. It is
+		/// indexed by item position when drawing.
 		/// </summary>
 		private List<int> dcItemImage = new List<int>();
 
@@ -44,7 +43,7 @@ namespace FileOrganiser.Controls
 			int iRet = this.Items.Add(cbItem);
 
 			// Icon-taking overloads append the image and record the item's position as its image
-			// index, which only matches while every item is added this way in order.
+			// index, which only matches while every item comes with an image of its own.
 			this.ILIcons.Images.Add(Icon);
 			dcItemImage.Add(iRet);
 
@@ -60,7 +59,7 @@ namespace FileOrganiser.Controls
 			this.Items.Insert(iIndex, cbItem);
 
 			this.ILIcons.Images.Add(Icon);
-			dcItemImage.Add(iIndex);
+			dcItemImage.Insert(iIndex, ILIcons.Images.Count - 1);
 
 			return iIndex;
 		}
@@ -86,7 +85,7 @@ namespace FileOrganiser.Controls
 
 			this.Items.Insert(iIndex, cbItem);
 
-			dcItemImage.Add(imgIndex);
+			dcItemImage.Insert(iIndex, imgIndex);
 
 			return iIndex;
 		}
@@ -131,7 +130,9 @@ namespace FileOrganiser.Controls
 			// The text starts after the icon column, ImageSize plus a 4-pixel gap, measured from
 			// the control's left edge rather than from rect.
 			rect.X = ImageSize + 4;
-			e.Graphics.DrawString(Items[e.Index].ToString(), this.Font, new SolidBrush(clrHighlight), rect, sf);
+			using (SolidBrush brush = new SolidBrush(clrHighlight))
+				e.Graphics.DrawString(Items[e.Index].ToString(), this.Font, brush, rect, sf);
+			sf.Dispose();
 		}
 
 		void MeasureItemHandler(object sender, MeasureItemEventArgs e)

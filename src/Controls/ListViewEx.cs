@@ -288,8 +288,12 @@ namespace FileOrganiser.Controls
         nvm.iItem = iIndex;
 
         IntPtr ptr = Marshal.AllocHGlobal(Marshal.SizeOf(nvm));
-        Marshal.StructureToPtr(nvm, ptr, false);
-        SendMessage(LVM_SETITEMSTATE, (IntPtr)iIndex, ptr);
+        try
+        {
+          Marshal.StructureToPtr(nvm, ptr, false);
+          SendMessage(LVM_SETITEMSTATE, (IntPtr)iIndex, ptr);
+        }
+        finally { Marshal.FreeHGlobal(ptr); }
       }
       else
       {
@@ -300,8 +304,12 @@ namespace FileOrganiser.Controls
         nvm.iItem = iIndex;
 
         IntPtr ptr = Marshal.AllocHGlobal(Marshal.SizeOf(nvm));
-        Marshal.StructureToPtr(nvm, ptr, false);
-        SendMessage(LVM_SETITEMSTATE, (IntPtr)iIndex, ptr);
+        try
+        {
+          Marshal.StructureToPtr(nvm, ptr, false);
+          SendMessage(LVM_SETITEMSTATE, (IntPtr)iIndex, ptr);
+        }
+        finally { Marshal.FreeHGlobal(ptr); }
       }
     }
 

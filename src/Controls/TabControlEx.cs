@@ -130,7 +130,7 @@ namespace FileOrganiser.Controls
             if (MaxSize.IsEmpty && (Menu != null))
                 foreach (var c in Menu.Values)
                 {
-                    if (MaxSize.Width < panel.Left + c.Width + (Width - c.Right)) 
+                    if (MaxSize.Width < panel.Left + c.Width + (Width - panel.Right)) 
                         MaxSize.Width = panel.Left + c.Width + (Width - panel.Right);
                     if (MaxSize.Height < panel.Top + c.Height + (Height - panel.Bottom))
                         MaxSize.Height = panel.Top + c.Height + (Height - panel.Bottom);

@@ -24,7 +24,7 @@ namespace FileOrganiser.Controls
             this.SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
             DoubleBuffered = true;
 
-            // Every panel hears the program-wide mode switch and passes it to its tab control.
+            // Every panel hears the program-wide mode switch until disposed and passes it to its tab control.
             Program.OnModeChanged += new Program.OnModeChangedHandler(OnModeChange);
         }
 
@@ -77,6 +77,7 @@ namespace FileOrganiser.Controls
         {
             if (disposing && components != null)
                 components.Dispose();
+            Program.OnModeChanged -= new Program.OnModeChangedHandler(OnModeChange);
 
             base.Dispose(disposing);
         }

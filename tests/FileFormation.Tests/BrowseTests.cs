@@ -71,6 +71,10 @@ namespace FileFormation.Tests
                 Do(f => Call(btnDrop, "OnDragDrop", new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy)));
                 Assert.Equal(new[] { sFolder }, wz.Info.ToArray());
                 Assert.Equal((uint)Wizzard.ETab.FILTERS, Do(f => wz.Tab));
+                // The filters page's groups are laid out again when it is resized: the last header keeps to its bottom.
+                Control ac = Do(f => Field<Control>(wz.Menu[(uint)Wizzard.ETab.FILTERS], "ac"));
+                Do(f => ac.Height += 60);
+                Assert.Equal(Do(f => ac.Height), Do(f => ac.Controls.OfType<Button>().Max(b => b.Bottom)));
 
                 Do(f => { wz.LoadTab((uint)Wizzard.ETab.ITEMS); Clipboard.SetFileDropList(new System.Collections.Specialized.StringCollection { sFolder + "/a.txt" }); });
                 Button btnPaste = Do(f => Field<Button>(wz.Menu[(uint)Wizzard.ETab.ITEMS], "btnLoadPaste"));

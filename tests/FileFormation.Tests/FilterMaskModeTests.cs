@@ -1,6 +1,7 @@
 using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -10,6 +11,7 @@ using FileOrganiser.Controls;
 using FileOrganiser.Filters;
 using FileOrganiser.Masks;
 using FileOrganiser.Preferences;
+using FileOrganiser.Wizzards;
 using Xunit;
 using static FileFormation.Tests.TestProgram;
 
@@ -163,14 +165,38 @@ namespace FileFormation.Tests
         }
 
         [Fact]
+        public void The_wizard_mask_list_draws_a_row_inserted_above_others_with_its_own_icon()
+        {
+            ListBox lb = (ListBox)Activator.CreateInstance(typeof(TextBoxEx).Assembly.GetType("FileOrganiser.Controls.ListBoxEx"));
+            Func<Color, Bitmap> icon = c => { Bitmap b = new Bitmap(32, 32); using (Graphics g = Graphics.FromImage(b)) g.Clear(c); return b; };
+            Call(lb, "Add", "c", icon(Color.Red), null);
+            Call(lb, "Insert", 0, "b", icon(Color.Blue), null);
+            // A row given the index of an image already in the list.
+            Call(lb, "Insert", 0, "a", 0, null);
+            Bitmap drawn = new Bitmap(40, 40);
+            List<Color> lsDrawn = new List<Color>();
+            using (Graphics g = Graphics.FromImage(drawn))
+                for (int i = 0; i < 3; i++)
+                {
+                    Call(lb, "DrawItemHandler", lb, new DrawItemEventArgs(g, lb.Font, new Rectangle(0, 0, 40, 40), i, DrawItemState.None));
+                    lsDrawn.Add(drawn.GetPixel(10, 10));
+                }
+            Assert.Equal(new[] { "a", "b", "c" }, lb.Items.Cast<object>().Select(o => o.ToString()));
+            Assert.Equal(new[] { true, false, true }, lsDrawn.Select(c => c.R > c.B));
+        }
+
+        [Fact]
         public void Image_mode_offers_image_filters_and_the_image_mask_only()
         {
             WithMainForm(form =>
             {
+                // A wizard made as the main window makes its own, then disposed: it no longer hears the mode switch.
+                Wizzard wzOld = Do(f => { Wizzard w = new Wizzard() { imageList16x16 = Field<ImageList>(f, "imageList16x16"), imageList32x32 = Field<ImageList>(f, "imageList32x32") }; w.Init(); w.Dispose(); return w; });
                 try
                 {
                     Do(f => Field<ToolStripMenuItem>(f, "imageModeToolStripMenuItem").PerformClick());
                     Assert.Same(Program.Config.maskFactory.ImageMask, Program.Config.maskFactory.Mask);
+                    Assert.True(Do(f => wzOld.Menu[(uint)Wizzard.ETab.MASKS].Enabled));
                     List<string> lsMenus = Do(f => Field<ToolStripMenuItem>(f, "viewToolStripMenuItem").DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToList());
                     Assert.Contains("Image", lsMenus);
                     Assert.DoesNotContain("Audio", lsMenus);

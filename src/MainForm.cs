@@ -879,7 +879,8 @@ namespace FileOrganiser
                                 tsmi.Image = System.Drawing.Image.FromFile(sFile);
                                 if (tsmi.Image != null)
                                 {
-                                    tsmi.Image = Imaging.ResizeImage(tsmi.Image, 16, 16);
+                                    using (System.Drawing.Image image = tsmi.Image)
+                                        tsmi.Image = Imaging.ResizeImage(image, 16, 16);
                                     break;
                                 }
                             }

@@ -426,8 +426,8 @@ namespace FileOrganiser.Actions
                     }
                 }
             }
-            // Up to three attempts are made. After the third failed attempt the method returns
-            // without raising.
+            // Up to three attempts are made. After the third failed attempt the error is shown
+            // and the method returns without raising.
             for (int i = 3; i > 0; i--)
             {
                 //Run in seperate try/catch block, to ensure both operations are performed in sequence
@@ -446,13 +446,17 @@ namespace FileOrganiser.Actions
                     // A successful operation ends the retries.
                     return;
                 }
-                catch (IOException)
+                catch (IOException ex)
                 {
                     // A source reported as in use gets 500 ms before the next attempt. Any other
                     // IOException is retried at once.
                     if (UsedFiles.Check(new FileInfo(sSrc)))
                     {
                         System.Threading.Thread.Sleep(500);
+                    }
+                    if (i == 1)
+                    {
+                        MsgBox.Show(this, ex.Message, Cultures.Texts.MsgBox_Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                 }
             }
@@ -540,9 +544,11 @@ namespace FileOrganiser.Actions
             frm.Initialize();
             if (frm.ShowDialog(this) != DialogResult.OK)
             {
+                frm.Dispose();
                 Cancel = true;
                 return false;
             }
+            frm.Dispose();
             return true;
         }
 
@@ -601,7 +607,8 @@ namespace FileOrganiser.Actions
                 // deadlock them. Once bClosing is set, the next close goes through.
                 e.Cancel = true;
                 //Allow datapopulator to update GUI while it cancels
-                Thread t = new Thread(() => { bClosing = true; cu(); ThreadOnClose(); return; });
+                bClosing = true;
+                Thread t = new Thread(() => { cu(); ThreadOnClose(); return; });
                 t.Start();
             }
         }

@@ -41,6 +41,7 @@ namespace FileOrganiser.Preferences
             {
                 components.Dispose();
             }
+            Program.Config.dataOrganiser.OnInfoChange -= OnInfoChange;
             base.Dispose(disposing);
         }
 

@@ -50,6 +50,7 @@ namespace FileOrganiser.Preferences
             SetLabels();
 
             FormatterFactory.OnFormatterChange += OnFormatterChange;
+            Disposed += (s, e) => FormatterFactory.OnFormatterChange -= OnFormatterChange;
         }
 
         private DateFormatterFactory Factory

@@ -28,6 +28,7 @@ namespace FileOrganiser.Preferences
 			{
 				components.Dispose();
 			}
+			Masks.MaskFactory.OnMaskChange -= OnMaskChange;
 			base.Dispose(disposing);
 		}
 

@@ -41,7 +41,8 @@ namespace FileOrganiser.Preferences
 				// Add the preset categories to the treeview
 				foreach (IMask mask in Program.Config.maskFactory)
 				{
-					RefreshMaskNode(mask);
+					if (mask.Type != MaskFactory.EType.TEMP)
+						RefreshMaskNode(mask);
 				}
 			}
 
@@ -213,11 +214,12 @@ namespace FileOrganiser.Preferences
 				TooltipWnd.Hide();
 				if (e.Node.Parent == null)
 				{
-					if (string.IsNullOrEmpty(e.Label))
+					// A null label means the edit ended without a change.
+					if (e.Label == "")
 					{
 						TooltipWnd.Show(tvPreset, Texts.MasksPref_IMN_Caption, Texts.MasksPref_IMN_Message);
 					}
-					else
+					else if (e.Label != null)
 					{
 						((IMask) e.Node.Tag).Name = e.Label;
 					}

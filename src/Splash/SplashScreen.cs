@@ -43,9 +43,8 @@ namespace FileOrganiser.Splash
             if (!DesignMode)
             {
                 //Load the splash image from the embedded resources
-                System.IO.StreamReader iconStream = new System.IO.StreamReader(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("FileOrganiser.Splash.splash.png"));
-
-                Bitmap splash = System.Drawing.Image.FromStream(iconStream.BaseStream) as Bitmap;
+                using (System.IO.StreamReader iconStream = new System.IO.StreamReader(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("FileOrganiser.Splash.splash.png")))
+                using (Bitmap splash = System.Drawing.Image.FromStream(iconStream.BaseStream) as Bitmap)
                 //A PNG image with alpha, drawn with per-pixel alpha blending
                 SetBitmap(splash);
             } //if
@@ -56,10 +55,10 @@ namespace FileOrganiser.Splash
             // Location 
             StartPosition = FormStartPosition.CenterScreen;
             Screen myScreen = Screen.FromControl(this);
-            // Centres against the screen's size only. For example, a 1920x1080 screen and a
-            // 400x300 image give Left 760 and Top 390.
-            Left = (myScreen.Bounds.Width - Width) / 2;
-            Top = (myScreen.Bounds.Height - Height) / 2;
+            // Centres within the screen's bounds. For example, a 1920x1080 screen at the origin and
+            // a 400x300 image give Left 760 and Top 390.
+            Left = myScreen.Bounds.Left + (myScreen.Bounds.Width - Width) / 2;
+            Top = myScreen.Bounds.Top + (myScreen.Bounds.Height - Height) / 2;
 
             Show();
         }

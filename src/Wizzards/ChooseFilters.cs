@@ -66,10 +66,9 @@ namespace FileOrganiser.Wizzards
         /// <param name="eChange">Descripption of the change</param>
         public void OnInfoChange(Data.SInfo sInfo, EChange eChange, Data.EInfo eInfo)
         {
-            if ((eInfo & Data.EInfo.MASKS) == Data.EInfo.MASKS)
+            if ((eInfo & Data.EInfo.MASKS) == Data.EInfo.MASKS && sInfo.Mask != null)
             {
-                // Assumes a mask is set whenever the MASKS flag is raised; a null Mask throws
-                // here.
+                // A cleared mask leaves the open group as it is.
                 ac.SetGroup(sInfo.Mask.Code);
             }
 

@@ -200,6 +200,7 @@ namespace FileOrganiser.Wizzards
             {
                 components.Dispose();
             }
+            MaskFactory.OnMaskChange -= OnMaskChange;
             base.Dispose(disposing);
         }
 

@@ -24,8 +24,8 @@ namespace FileOrganiser.Wizzards
             // The tag holds the localized page title and is set again when the UI culture changes.
             this.Tag = Texts.Wizzard_S;
 
-            // These are static events, so the factories keep a reference to this page for as long
-            // as they exist.
+            // These are static events, so the factories keep a reference to this page until Dispose
+            // unsubscribes it.
             Masks.MaskFactory.OnMaskChange += new Masks.MaskFactory.OnMaskChangeDelegate(OnMaskChange);
             Formatters.FormatterFactory.OnFormatterChange += new Formatters.FormatterFactory.OnFormatterChangeDelegate(OnFormatterChange);
 
@@ -537,6 +537,8 @@ namespace FileOrganiser.Wizzards
             {
                 components.Dispose();
             }
+            Masks.MaskFactory.OnMaskChange -= new Masks.MaskFactory.OnMaskChangeDelegate(OnMaskChange);
+            Formatters.FormatterFactory.OnFormatterChange -= new Formatters.FormatterFactory.OnFormatterChangeDelegate(OnFormatterChange);
             base.Dispose(disposing);
         }
 

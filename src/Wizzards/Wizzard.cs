@@ -77,7 +77,7 @@ namespace FileOrganiser.Wizzards
                 break;
 
             default:
-                Menu[(uint)ETab.MASKS].Enabled = true;
+                Menu[(uint)ETab.MASKS].Enabled = ((ETab)((uint)ETab.MASKS & uiFlags) == ETab.MASKS);
                 break;
             }
             RefreshInterface();

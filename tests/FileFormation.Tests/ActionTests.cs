@@ -62,6 +62,13 @@ namespace FileFormation.Tests
                 Assert.True(File.Exists(Path.Combine(sCopy, "2021/01/02/b.txt")));
                 Assert.True(File.Exists(Path.Combine(sFolder, "sub/b.txt")));
 
+                // A file gone since it was organised is not copied, and the error says so.
+                string sGone = NewFolder();
+                File.Move(Path.Combine(sFolder, "a.txt"), Path.Combine(sFolder, "a.bak"));
+                Export(0, sGone, () => Assert.Contains("a.txt", Answer(DialogResult.OK)));
+                File.Move(Path.Combine(sFolder, "a.bak"), Path.Combine(sFolder, "a.txt"));
+                Assert.True(File.Exists(Path.Combine(sGone, "2021/01/02/b.txt")) && !File.Exists(Path.Combine(sGone, "2020/05/14/a.txt")));
+
                 // Move: the sources go, and so do they from the organiser.
                 Export(1, sMove);
                 Assert.True(File.Exists(Path.Combine(sMove, "2020/05/14/a.txt")) && File.Exists(Path.Combine(sMove, "2021/01/02/b.txt")));

@@ -93,6 +93,8 @@ namespace FileFormation.Tests
                 form.Show();
             }));
             bool bClosed = closed.WaitOne(120000);
+            // The closed window's panels leave the program-wide events they heard.
+            bool bPanelsLeft = new Delegate[] { MaskFactory.OnMaskChange, FormatterFactory.OnFormatterChange, Program.Config.dataOrganiser.OnInfoChange }.Where(d => d != null).SelectMany(d => d.GetInvocationList()).All(d => d.Target is MainForm);
             // A closed window stays subscribed to the program-wide events: let the next one be alone.
             MaskFactory.OnMaskChange = null;
             FilterFactory.OnFilterChange = null;
@@ -105,6 +107,7 @@ namespace FileFormation.Tests
             if (uiError != null)
                 throw new Exception("the main window failed", uiError);
             Assert.True(bClosed, "the main window did not close");
+            Assert.True(bPanelsLeft, "a closed panel stays on a program-wide event");
         }
 
         /// <summary>

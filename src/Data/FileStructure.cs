@@ -368,9 +368,9 @@ namespace FileOrganiser.Data
 					}
 				}
 
-				if (dcFolders != null && lsLevels != null && iLevel < lsLevels.Count)
+				if (lsLevels != null && iLevel < lsLevels.Count)
 				{
-					if (dcFolders.ContainsKey(lsLevels[iLevel].Value))
+					if (dcFolders != null && dcFolders.ContainsKey(lsLevels[iLevel].Value))
 					{
 						dcFolders[lsLevels[iLevel].Value].Select(lsLevels, iLevel + 1, bShowOwn, iSelectSession, OnSelectItem, Cancel, oParam);
 					}
@@ -493,28 +493,32 @@ namespace FileOrganiser.Data
 				else if (dstFilter != null)
 				{
 					// With no destination path, the file's current path is extended by each path
-					// the filter gives. Every filter path is appended to the same single list.
+					// the filter gives, one destination per filter path.
 					lslsLevelsDst.Add(fie.level.GetLevels());
 					List<List<ISortValue>> sll = dstFilter.GetLevels(fie.fi);
 					if (sll != null)
 					{
-						foreach (List<ISortValue> sl0 in sll)
+						for (int i = 0; i < sll.Count; i++)
 						{
-							foreach (List<ISortValue> sl1 in lslsLevelsDst)
+							if (i > 0)
 							{
-								sl1.AddRange(sl0);
+								lslsLevelsDst.Add(fie.level.GetLevels());
 							}
+							lslsLevelsDst[i].AddRange(sll[i]);
 						}
 					}
 				}
 
-				Add(lslsLevelsDst, 0, fie.fi, OnOrganiseItem, oParam);
+				List<FileInfoEx> lsAdded = Add(lslsLevelsDst, 0, fie.fi, OnOrganiseItem, oParam);
 
-				if (bMove)
+				// A file moved to the group it already sits in comes back from Add as itself, and
+				// stays.
+				if (bMove && !lsAdded.Contains(fie))
 				{
 					// The exact instance is removed, so an equal-looking copy just added elsewhere
-					// is not taken out.
-					Remove(true, lsLevelsSrc, new List<FileInfoEx>() { fie }, 0, -1, OnRemoveItem, Cancel, oParam);
+					// is not taken out. A null source path searches the whole tree, as an empty one
+					// does.
+					Remove(true, lsLevelsSrc ?? new List<ISortValue>(), new List<FileInfoEx>() { fie }, 0, -1, OnRemoveItem, Cancel, oParam);
 				}
 			}
 		}

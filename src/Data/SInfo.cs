@@ -33,9 +33,9 @@ namespace FileOrganiser.Data
         {
             if (li != null)
                 lsItems = li;
+            bClone = c;
             Mask = m;
             Filter = f;
-            bClone = c;
         }
 
         #endregion

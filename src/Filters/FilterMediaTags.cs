@@ -51,7 +51,7 @@ namespace FileOrganiser.Filters
         /// </summary>
         enum EAudioTag : uint
         {
-            esTitleSort = 1,// (1)	Sort title (like the Windows file new way of displaying files via a comma in album order)
+            esTitle = 1,// (1)	Title of the song. Format is a String.
             esaPerformers = 2,// (2)	Artists (like file's Contributing Artists) Format is an array of of string representations of artists.
             esaPerformersSort = 3,// (3)	Artists sort order (can be null) Format is an array of of string representations of artists.
             esaAlbumArtists = 4,// (4)	AlbumArtist (like file's Contributing Artists but in album order) Format is an array of of string representations of artists.
@@ -193,7 +193,7 @@ namespace FileOrganiser.Filters
 
 
                         // All the Audio
-                        new STag{sGroup = "", sName = "Title", uiProp = (uint)EAudioTag.esTitleSort, eMedia = FilterMediaUtil.EMedia.eAudio, eFormatter = EFormatter.String},// (1)	Sort title (like the Windows file new way of displaying files via a comma in album order)
+                        new STag{sGroup = "", sName = "Title", uiProp = (uint)EAudioTag.esTitle, eMedia = FilterMediaUtil.EMedia.eAudio, eFormatter = EFormatter.String},// (1)	Title of the song. Format is a String.
                         new STag{sGroup = "", sName = "Performers", uiProp = (uint)EAudioTag.esaPerformers, eMedia = FilterMediaUtil.EMedia.eAudio, eFormatter = EFormatter.StringCollectionSameLevel},// (2)	Artists (like file's Contributing Artists) Format is an array of of string representations of artists.
                         new STag{sGroup = "", sName = "Genres", uiProp = (uint)EAudioTag.esaGenres, eMedia = FilterMediaUtil.EMedia.eAudio, eFormatter = EFormatter.StringCollectionSameLevel},
                         new STag{sGroup = "", sName = "Album Artists", uiProp = (uint)EAudioTag.esaAlbumArtists, eMedia = FilterMediaUtil.EMedia.eAudio, eFormatter = EFormatter.StringCollectionSameLevel},// (4)	AlbumArtist (like file's Contributing Artists but in album order) Format is an array of of string representations of artists.
@@ -507,8 +507,8 @@ namespace FileOrganiser.Filters
                                 switch ((EAudioTag)sTag.uiProp)
                                 {
                                     // XMP Properties
-                                    case EAudioTag.esTitleSort: // (1)	Sort title (like the Windows file new way of displaying files via a comma in album order)
-                                        return audTag.TitleSort;
+                                    case EAudioTag.esTitle: // (1)	Title of the song. Format is a String.
+                                        return audTag.Title;
 
                                     case EAudioTag.esaPerformers: // (2)	Artists (like file's Contributing Artists) Format is an array of of string representations of artists.
                                         return audTag.Performers;

@@ -88,9 +88,12 @@ namespace FileOrganiser.Formatters
         public object Clone()
         {
             // The cloned lists come from an extension method; the pattern is parsed again by the
-            // constructor, and the separator fields are left at their empty defaults.
+            // constructor, and the separators are copied so Refresh keeps them.
             return new DateFormatter(sFFFormat)
             {
+                sDateSeparator = sDateSeparator,
+                sTimeSeparator = sTimeSeparator,
+                sWeekSeparator = sWeekSeparator,
                 lsDisplayFormatLevels = lsDisplayFormatLevels.Clone(),
                 lsLevelNames = lsLevelNames.Clone()
             };
@@ -155,9 +158,10 @@ namespace FileOrganiser.Formatters
             {
                 List<ISortValue> lLevels = new List<ISortValue>();
                 string test = "";
-                // The parts start at 1/1 00:00:00 so the sort key is always a valid DateTime,
-                // whichever parts a level carries.
-                int iYear = 1, iMonth = 1, iDay = 1, iHour = 0, iMinute = 0, iSecond = 0;
+                // The parts start at 1 January of year 4, 00:00:00, so the sort key is always a
+                // valid DateTime, whichever parts a level carries; 4 is a leap year, so a level
+                // without the year still takes 29 February.
+                int iYear = 4, iMonth = 1, iDay = 1, iHour = 0, iMinute = 0, iSecond = 0;
                 int iLevel = 0;
                 // The parts are not reset between levels, so a later level keeps the parts found
                 // earlier; "[Y]~[M]" gives the second level a key of year/month/1.

@@ -216,10 +216,12 @@ namespace FileOrganiser.Masks
                             break;
                         }
 
-                        startMatch = s.IndexOf(ss, startSearch, StringComparison.InvariantCultureIgnoreCase);
+                        // A literal that ends the pattern after a '*' has to end the name, so it is
+                        // taken at its last place, e.g. ".txt" in "a.txt.txt".
+                        startMatch = (!beginning && last == ls.Count - 1) ? s.LastIndexOf(ss, StringComparison.InvariantCultureIgnoreCase) : s.IndexOf(ss, startSearch, StringComparison.InvariantCultureIgnoreCase);
                         // Before the first '*', each literal has to start exactly where the
                         // previous token ended; a later start means the name does not match.
-                        if (startMatch < 0 || (beginning && (startMatch != startSearch)))
+                        if (startMatch < startSearch || (beginning && (startMatch != startSearch)))
                         {
                             break;
                         }

@@ -32,7 +32,7 @@ namespace FileFormation.Tests
         }
 
         /// <summary>A JPEG with keywords and an EXIF date taken, written with TagLib#.</summary>
-        private static string NewPhoto(string sFolder)
+        internal static string NewPhoto(string sFolder)
         {
             string sFile = Path.Combine(sFolder, "photo.jpg");
             new Bitmap(32, 24).Save(sFile, ImageFormat.Jpeg);
@@ -54,6 +54,7 @@ namespace FileFormation.Tests
                 for (int i = 0; i < 40; i++)
                     fs.Write(frame, 0, frame.Length);
             TagLib.File song = TagLib.File.Create(sFile);
+            song.Tag.Title = "Song";
             song.Tag.Performers = new[] { "Alpha" };
             song.Tag.Album = "One";
             song.Save();
@@ -69,6 +70,7 @@ namespace FileFormation.Tests
             Assert.Equal(new[] { "beach", "sun" }, Paths(Filter("Image Keywords Tag Filter"), sPhoto));
             Assert.Equal(new[] { "2019/06/01" }, Paths(Filter("Image Date Time Original Tag Filter"), sPhoto));
             Assert.Equal(new[] { "32" }, Paths(Filter("Image Width Codec Filter"), sPhoto));
+            Assert.Equal(new[] { "Song" }, Paths(Filter("Audio Title Tag Filter"), sSong));
             Assert.Equal(new[] { "Alpha" }, Paths(Filter("Audio Performers Tag Filter"), sSong));
             Assert.Equal(new[] { "One" }, Paths(Filter("Audio Album Tag Filter"), sSong));
             Assert.Equal(new[] { "3" }, Paths(Filter("Audio Version Tag Filter"), sSong));
@@ -100,6 +102,10 @@ namespace FileFormation.Tests
             // Levels sort by date, a later level keeping the parts found before it.
             Assert.Equal(new DateTime(2020, 5, 1), dates.GetLevels(dt)[0][1].Sort);
             Assert.Equal(Program.Unknown, dates.GetLevels("not a date")[0][1].Value);
+            // A layout without the year still takes 29 February.
+            DateFormatter monthDay = new DateFormatter("[M]~[D]");
+            monthDay.Parse(dates);
+            Assert.Equal(new[] { "2", "29" }, monthDay.GetLevels(new DateTime(2020, 2, 29))[0].Select(v => v.Value));
         }
 
         [Theory]
@@ -108,6 +114,7 @@ namespace FileFormation.Tests
         [InlineData("*.jp?g; A*", "abc.txt", true)]
         [InlineData("*.jp?g; A*", "ba.txt", false)]
         [InlineData("*.txt*", "a.txt.bak", true)]
+        [InlineData("*.txt", "a.txt.txt", true)]
         [InlineData("a?c", "abcd", false)]
         public void Masks_match_names_with_wildcards_ignoring_case(string sMask, string sName, bool bIn)
         {

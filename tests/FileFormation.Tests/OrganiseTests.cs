@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using FileOrganiser;
 using FileOrganiser.Classes;
 using FileOrganiser.Data;
+using FileOrganiser.Filters;
 using Xunit;
 
 namespace FileFormation.Tests
@@ -95,6 +97,32 @@ namespace FileFormation.Tests
             Assert.Equal(0, fileO.Count(dcLevels["b.jpg"].GetRange(0, 1)));
             Assert.Contains(lsReported, kv => kv.Value == null && kv.Key.Count == 1 && kv.Key[0].Value == "2021");
             Assert.False(fileO.IsEmpty());
+        }
+
+        [Fact]
+        public void Transfer_keeps_files_moved_where_they_are_moves_files_given_without_a_source_and_files_a_file_under_each_filter_path()
+        {
+            Organise(Program.Config.maskFactory.AllMask, null, NewMedia());
+            FileO.OnOrganiseItemDelegate added = (lsLevels, fie, o) => true;
+            FileO.OnRemoveItemDelegate removed = (lsLevels, fie, o) => { };
+
+            // A group moved onto its parent puts its files back in their own group.
+            fileO.DoTransferAll(true, dcLevels["a.txt"].GetRange(0, 2), null, dcLevels["a.txt"].GetRange(0, 1), null, added, removed, null, null);
+            Assert.Equal(2, fileO.Count(dcLevels["a.txt"]));
+
+            // Files given with no source path leave whichever group holds them.
+            List<FileInfoEx> lsB = new List<FileInfoEx>();
+            fileO.DoSelectAll(dcLevels["b.jpg"], null, true, -1, (lsItems, o) => lsB.AddRange(lsItems), null, null);
+            fileO.DoTransferAll(true, null, lsB, dcLevels["a.txt"].GetRange(0, 1), null, added, removed, null, null);
+            Assert.Equal(0, fileO.Count(dcLevels["b.jpg"].GetRange(0, 1)));
+            Assert.Equal(3, fileO.Count(dcLevels["a.txt"].GetRange(0, 1)));
+
+            // With no destination, a filter of two paths gives two groups below the file's own.
+            Organise(Program.Config.maskFactory.AllMask, null, FilterTests.NewPhoto(TestProgram.NewFolder()));
+            IFilter keywords = Program.Config.filterFactory.Cast<IFilter>().First(f => f.GetDescription() == "Image Keywords Tag Filter");
+            fileO.DoTransferAll(true, dcLevels["photo.jpg"], null, null, keywords, added, removed, null, null);
+            foreach (string sKeyword in new[] { "beach", "sun" })
+                Assert.Equal(1, fileO.Count(new List<ISortValue>(dcLevels["photo.jpg"]) { new StringValue { Value = sKeyword } }));
         }
     }
 }

@@ -372,7 +372,17 @@ namespace FileOrganiser.Actions
                 sPath = sPath + "\\" + MakeOSName((string)value.ToString());
                 if (!Directory.Exists(sPath))
                 {
-                    Directory.CreateDirectory(sPath);
+                    // A folder that can't be made, e.g. where the user may not write, is shown
+                    // and the file skipped.
+                    try
+                    {
+                        Directory.CreateDirectory(sPath);
+                    }
+                    catch (Exception ex)
+                    {
+                        MsgBox.Show(this, ex.Message, Cultures.Texts.MsgBox_Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return;
+                    }
                 }
             }
             bool iCompareResult;
@@ -446,10 +456,10 @@ namespace FileOrganiser.Actions
                     // A successful operation ends the retries.
                     return;
                 }
-                catch (IOException ex)
+                catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
                 {
                     // A source reported as in use gets 500 ms before the next attempt. Any other
-                    // IOException is retried at once.
+                    // failure is retried at once.
                     if (UsedFiles.Check(new FileInfo(sSrc)))
                     {
                         System.Threading.Thread.Sleep(500);

@@ -69,6 +69,12 @@ namespace FileFormation.Tests
                 File.Move(Path.Combine(sFolder, "a.bak"), Path.Combine(sFolder, "a.txt"));
                 Assert.True(File.Exists(Path.Combine(sGone, "2021/01/02/b.txt")) && !File.Exists(Path.Combine(sGone, "2020/05/14/a.txt")));
 
+                // A level folder that can't be made, here as a file holds its name, is shown too.
+                string sBlocked = NewFolder();
+                File.WriteAllText(Path.Combine(sBlocked, "2020"), "");
+                Export(0, sBlocked, () => Assert.Contains("2020", Answer(DialogResult.OK)));
+                Assert.True(File.Exists(Path.Combine(sBlocked, "2021/01/02/b.txt")));
+
                 // Move: the sources go, and so do they from the organiser.
                 Export(1, sMove);
                 Assert.True(File.Exists(Path.Combine(sMove, "2020/05/14/a.txt")) && File.Exists(Path.Combine(sMove, "2021/01/02/b.txt")));

@@ -1904,9 +1904,6 @@ namespace FileOrganiser
         /// </summary>
         private void Remove(bool RClick)
         {
-            WaitForm.WhatToDoDelegate OnWaitFormCheck = null;
-            WaitForm.CancelDelegate OnWaitFormCanceled = null;
-            
             WaitForm.CancelDelegate OnWaitFormCancel = () => { removeThread.Cancel = true; return; };
 
             if (tvFolders.Focused)
@@ -1914,7 +1911,7 @@ namespace FileOrganiser
                 if (GetActiveNode(RClick) != null)
                 {
                     wf = new WaitForm(
-                        OnWaitFormCheck != null ? OnWaitFormCheck : OnWaitFormCheck = delegate(ref object oResult)
+                        delegate(ref object oResult)
                         {
                             removeThread.RemoveLevels = GetLevelAtNode(GetActiveNode(RClick));
                             removeThread.RemoveItems = null;
@@ -1939,7 +1936,7 @@ namespace FileOrganiser
                         lsFIs.Add(lviItem.Tag as FileInfoEx);
                     }
                     wf = new WaitForm(
-                        OnWaitFormCheck != null ? OnWaitFormCheck : OnWaitFormCheck = delegate(ref object oResult)
+                        delegate(ref object oResult)
                         {
                             removeThread.RemoveLevels = GetLevelAtNode(tnSelectedNode);
                             removeThread.RemoveItems = lsFIs;
@@ -1947,7 +1944,7 @@ namespace FileOrganiser
                             removeThread.Set();
                             return true;
                         },
-                        OnWaitFormCanceled != null ? OnWaitFormCanceled : OnWaitFormCanceled = OnWaitFormCancel,
+                        OnWaitFormCancel,
                         null
                         );       
                     wf.ShowDialog(this);
@@ -1964,12 +1961,11 @@ namespace FileOrganiser
         /// </summary>
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            ThreadStart ts = null;
             if(!bClosing)
             {
                 e.Cancel = true;
                 bClosing = true;
-                closingThread = new Thread(ts = ts != null ? ts : () =>
+                closingThread = new Thread(() =>
                 {
                     previewTab.imageThread.Set();
                     organiseThread.Set();
@@ -2241,8 +2237,6 @@ namespace FileOrganiser
         private bool Clear()
         {
             bool bResult;
-            WaitForm.WhatToDoDelegate OnWaitFormCheck = null;
-            WaitForm.CanCloseDelegate OnWaitFormClosing = null;
 
             bool bForse = false;
             if (!Program.Config.dataOrganiser.Empty())
@@ -2257,12 +2251,10 @@ namespace FileOrganiser
 
             if (!bResult)
             {
-                WaitForm.WhatToDoDelegate f1 = OnWaitFormCheck != null ? OnWaitFormCheck : OnWaitFormCheck = delegate(ref object oResult) { return CancelOperations(bForse); };
-                WaitForm.CanCloseDelegate ssas = OnWaitFormClosing != null ? OnWaitFormClosing : OnWaitFormClosing = () => { return (!organiseThread.Organising && !displayThread.Selecting); };
                 wf = new WaitForm(
-                        f1,
+                        delegate(ref object oResult) { return CancelOperations(bForse); },
                         null,
-                        ssas);
+                        () => { return (!organiseThread.Organising && !displayThread.Selecting); });
                 bResult = (wf.ShowDialog(this) == DialogResult.OK);
                 wf = null;
             }
@@ -2290,8 +2282,6 @@ namespace FileOrganiser
         private bool RefreshAll(IFilter iFilter)
         {
             bool bResult;
-            WaitForm.WhatToDoDelegate OnWaitFormCheck = null;
-            WaitForm.CanCloseDelegate OnWaitFormClosing = null;
 
             bool bForse = false;
             if (!IsOrganiserEmpty())
@@ -2307,12 +2297,10 @@ namespace FileOrganiser
 
             if (!bResult)
             {
-                WaitForm.WhatToDoDelegate f1 = OnWaitFormCheck != null ? OnWaitFormCheck : OnWaitFormCheck = delegate(ref object oResult) { return CancelOperations(bForse); };
-                WaitForm.CanCloseDelegate ssas = OnWaitFormClosing != null ? OnWaitFormClosing : OnWaitFormClosing = () => { return (!organiseThread.Organising && !displayThread.Selecting); };
                 wf = new WaitForm(
-                        f1,
+                        delegate(ref object oResult) { return CancelOperations(bForse); },
                         null,
-                        ssas);
+                        () => { return (!organiseThread.Organising && !displayThread.Selecting); });
                 bResult = (wf.ShowDialog(this) == DialogResult.OK);
                 wf = null;
             }

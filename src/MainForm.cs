@@ -1111,23 +1111,14 @@ namespace FileOrganiser
                 Wizz.Info.Filter = Program.Config.filterFactory.Filter;
             }
 
-            /*
-              0x00000001 EW_ITEMS   = 1
-              0x00000002 EW_MASK    = 2
-              0x00000004 EW_FILTER  = 4
-              0x00000008 EW_RESET   = 8
-              0x00000010 EW_TEMPLATE= 16
-              0x00000020 EW_SUMMARY = 32
-              0x00000040 EW_FINAL   = 64
-             */
-            UInt32 iMask = 0x00000020;
+            UInt32 uiFlags = (uint)Wizzard.ETab.SUMMARY;
             // The flag set passed to Flow always includes 0x20. 8 is added when no data is loaded,
             // and 2 only in All mode, since the other modes fix the mask. 4 is taken from
             // Wizz.Flags when lsItems is null, or added when the given items yield none. Example:
             // All mode, empty data and items given make 0x20|8|2 = 0x2A.
             if (Program.Config.dataOrganiser.Empty())
             {
-                iMask |= (uint)8;
+                uiFlags |= (uint)Wizzard.ETab.FILTERS;
             }
             switch(Program.Mode)
             {
@@ -1138,24 +1129,24 @@ namespace FileOrganiser
                     };break;
                 default:
                     {
-                        iMask |= (uint)2;
+                        uiFlags |= (uint)Wizzard.ETab.MASKS;
                     }; break;
             }
             
             if (lsItems == null)
             {
-                iMask |= (uint)(((uint)4) & Wizz.Flags);
+                uiFlags |= (uint)Wizzard.ETab.ITEMS & Wizz.Flags;
             }
             else
             {
                 Wizz.Info.Items = lsItems;
                 if (Wizz.Info.ItemsCount <= 0)
                 {
-                    iMask |= (uint)4;
+                    uiFlags |= (uint)Wizzard.ETab.ITEMS;
                 }
             }
 
-            Wizz.Flow(iMask);
+            Wizz.Flow(uiFlags);
             if (tab != Wizzard.ETab.NONE)
             {
                 Wizz.LoadTab((uint)tab);

@@ -852,7 +852,7 @@ namespace FileOrganiser
             }
 
             // languages
-            List<string> lsDirs = Directory.GetDirectories(Program.Path).ToList<string>();
+            List<string> lsDirs = Directory.GetDirectories(Program.Path).ToList();
             // Sorting gives the language entries folder-name order.
             lsDirs.Sort(StringComparer.OrdinalIgnoreCase);
             int iDirsAdded = 0;
@@ -1713,7 +1713,7 @@ namespace FileOrganiser
         {
             if (asFiles != null && asFiles.Length > 0)
             {
-                ShowWizzard(asFiles.ToList<string>(), true, Wizzards.Wizzard.ETab.SUMMARY);
+                ShowWizzard(asFiles.ToList(), true, Wizzards.Wizzard.ETab.SUMMARY);
             }
         }
         

@@ -852,7 +852,7 @@ namespace FileOrganiser
             }
 
             // languages
-            List<string> lsDirs = Directory.GetDirectories(Program.Path).ToList<string>();
+            List<string> lsDirs = Directory.GetDirectories(Program.Path).ToList();
             // Sorting gives the language entries folder-name order.
             lsDirs.Sort(StringComparer.OrdinalIgnoreCase);
             int iDirsAdded = 0;
@@ -1111,23 +1111,14 @@ namespace FileOrganiser
                 Wizz.Info.Filter = Program.Config.filterFactory.Filter;
             }
 
-            /*
-              0x00000001 EW_ITEMS   = 1
-              0x00000002 EW_MASK    = 2
-              0x00000004 EW_FILTER  = 4
-              0x00000008 EW_RESET   = 8
-              0x00000010 EW_TEMPLATE= 16
-              0x00000020 EW_SUMMARY = 32
-              0x00000040 EW_FINAL   = 64
-             */
-            UInt32 iMask = 0x00000020;
+            UInt32 uiFlags = (uint)Wizzard.ETab.SUMMARY;
             // The flag set passed to Flow always includes 0x20. 8 is added when no data is loaded,
             // and 2 only in All mode, since the other modes fix the mask. 4 is taken from
             // Wizz.Flags when lsItems is null, or added when the given items yield none. Example:
             // All mode, empty data and items given make 0x20|8|2 = 0x2A.
             if (Program.Config.dataOrganiser.Empty())
             {
-                iMask |= (uint)8;
+                uiFlags |= (uint)Wizzard.ETab.FILTERS;
             }
             switch(Program.Mode)
             {
@@ -1138,24 +1129,24 @@ namespace FileOrganiser
                     };break;
                 default:
                     {
-                        iMask |= (uint)2;
+                        uiFlags |= (uint)Wizzard.ETab.MASKS;
                     }; break;
             }
             
             if (lsItems == null)
             {
-                iMask |= (uint)(((uint)4) & Wizz.Flags);
+                uiFlags |= (uint)Wizzard.ETab.ITEMS & Wizz.Flags;
             }
             else
             {
                 Wizz.Info.Items = lsItems;
                 if (Wizz.Info.ItemsCount <= 0)
                 {
-                    iMask |= (uint)4;
+                    uiFlags |= (uint)Wizzard.ETab.ITEMS;
                 }
             }
 
-            Wizz.Flow(iMask);
+            Wizz.Flow(uiFlags);
             if (tab != Wizzard.ETab.NONE)
             {
                 Wizz.LoadTab((uint)tab);
@@ -1722,7 +1713,7 @@ namespace FileOrganiser
         {
             if (asFiles != null && asFiles.Length > 0)
             {
-                ShowWizzard(asFiles.ToList<string>(), true, Wizzards.Wizzard.ETab.SUMMARY);
+                ShowWizzard(asFiles.ToList(), true, Wizzards.Wizzard.ETab.SUMMARY);
             }
         }
         
@@ -1904,9 +1895,6 @@ namespace FileOrganiser
         /// </summary>
         private void Remove(bool RClick)
         {
-            WaitForm.WhatToDoDelegate OnWaitFormCheck = null;
-            WaitForm.CancelDelegate OnWaitFormCanceled = null;
-            
             WaitForm.CancelDelegate OnWaitFormCancel = () => { removeThread.Cancel = true; return; };
 
             if (tvFolders.Focused)
@@ -1914,7 +1902,7 @@ namespace FileOrganiser
                 if (GetActiveNode(RClick) != null)
                 {
                     wf = new WaitForm(
-                        OnWaitFormCheck != null ? OnWaitFormCheck : OnWaitFormCheck = delegate(ref object oResult)
+                        delegate(ref object oResult)
                         {
                             removeThread.RemoveLevels = GetLevelAtNode(GetActiveNode(RClick));
                             removeThread.RemoveItems = null;
@@ -1939,7 +1927,7 @@ namespace FileOrganiser
                         lsFIs.Add(lviItem.Tag as FileInfoEx);
                     }
                     wf = new WaitForm(
-                        OnWaitFormCheck != null ? OnWaitFormCheck : OnWaitFormCheck = delegate(ref object oResult)
+                        delegate(ref object oResult)
                         {
                             removeThread.RemoveLevels = GetLevelAtNode(tnSelectedNode);
                             removeThread.RemoveItems = lsFIs;
@@ -1947,7 +1935,7 @@ namespace FileOrganiser
                             removeThread.Set();
                             return true;
                         },
-                        OnWaitFormCanceled != null ? OnWaitFormCanceled : OnWaitFormCanceled = OnWaitFormCancel,
+                        OnWaitFormCancel,
                         null
                         );       
                     wf.ShowDialog(this);
@@ -1964,12 +1952,11 @@ namespace FileOrganiser
         /// </summary>
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            ThreadStart ts = null;
             if(!bClosing)
             {
                 e.Cancel = true;
                 bClosing = true;
-                closingThread = new Thread(ts = ts != null ? ts : () =>
+                closingThread = new Thread(() =>
                 {
                     previewTab.imageThread.Set();
                     organiseThread.Set();
@@ -2241,8 +2228,6 @@ namespace FileOrganiser
         private bool Clear()
         {
             bool bResult;
-            WaitForm.WhatToDoDelegate OnWaitFormCheck = null;
-            WaitForm.CanCloseDelegate OnWaitFormClosing = null;
 
             bool bForse = false;
             if (!Program.Config.dataOrganiser.Empty())
@@ -2257,12 +2242,10 @@ namespace FileOrganiser
 
             if (!bResult)
             {
-                WaitForm.WhatToDoDelegate f1 = OnWaitFormCheck != null ? OnWaitFormCheck : OnWaitFormCheck = delegate(ref object oResult) { return CancelOperations(bForse); };
-                WaitForm.CanCloseDelegate ssas = OnWaitFormClosing != null ? OnWaitFormClosing : OnWaitFormClosing = () => { return (!organiseThread.Organising && !displayThread.Selecting); };
                 wf = new WaitForm(
-                        f1,
+                        delegate(ref object oResult) { return CancelOperations(bForse); },
                         null,
-                        ssas);
+                        () => { return (!organiseThread.Organising && !displayThread.Selecting); });
                 bResult = (wf.ShowDialog(this) == DialogResult.OK);
                 wf = null;
             }
@@ -2290,8 +2273,6 @@ namespace FileOrganiser
         private bool RefreshAll(IFilter iFilter)
         {
             bool bResult;
-            WaitForm.WhatToDoDelegate OnWaitFormCheck = null;
-            WaitForm.CanCloseDelegate OnWaitFormClosing = null;
 
             bool bForse = false;
             if (!IsOrganiserEmpty())
@@ -2307,12 +2288,10 @@ namespace FileOrganiser
 
             if (!bResult)
             {
-                WaitForm.WhatToDoDelegate f1 = OnWaitFormCheck != null ? OnWaitFormCheck : OnWaitFormCheck = delegate(ref object oResult) { return CancelOperations(bForse); };
-                WaitForm.CanCloseDelegate ssas = OnWaitFormClosing != null ? OnWaitFormClosing : OnWaitFormClosing = () => { return (!organiseThread.Organising && !displayThread.Selecting); };
                 wf = new WaitForm(
-                        f1,
+                        delegate(ref object oResult) { return CancelOperations(bForse); },
                         null,
-                        ssas);
+                        () => { return (!organiseThread.Organising && !displayThread.Selecting); });
                 bResult = (wf.ShowDialog(this) == DialogResult.OK);
                 wf = null;
             }

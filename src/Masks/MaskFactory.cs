@@ -181,7 +181,7 @@ namespace FileOrganiser.Masks
             string s = fi.Name;
             int startSearch = 0;
             int startMatch = 0;
-            int last = 0;
+            int iToken = 0;
             bool beginning = true;
             bool ending = true;
 
@@ -191,21 +191,21 @@ namespace FileOrganiser.Masks
                 // next one.
                 startSearch = 0;
                 startMatch = 0;
-                last = 0;
+                iToken = 0;
                 beginning = true;
                 ending = true;
 
-                foreach (String ss in ls)
+                foreach (String sToken in ls)
                 {
-                    if (ss == "*")
+                    if (sToken == "*")
                     {
                         beginning = false;
                         // A '*' as the last token lets the name have any remaining characters; a
                         // '*' in any other place still requires the match to reach the end of the
                         // name.
-                        ending = (last == ls.Count - 1) ? false : true;
+                        ending = (iToken == ls.Count - 1) ? false : true;
                     }
-                    else if (ss == "?")
+                    else if (sToken == "?")
                     {
                         startSearch++;
                     }
@@ -218,7 +218,7 @@ namespace FileOrganiser.Masks
 
                         // A literal that ends the pattern after a '*' has to end the name, so it is
                         // taken at its last place, e.g. ".txt" in "a.txt.txt".
-                        startMatch = (!beginning && last == ls.Count - 1) ? s.LastIndexOf(ss, StringComparison.InvariantCultureIgnoreCase) : s.IndexOf(ss, startSearch, StringComparison.InvariantCultureIgnoreCase);
+                        startMatch = (!beginning && iToken == ls.Count - 1) ? s.LastIndexOf(sToken, StringComparison.InvariantCultureIgnoreCase) : s.IndexOf(sToken, startSearch, StringComparison.InvariantCultureIgnoreCase);
                         // Before the first '*', each literal has to start exactly where the
                         // previous token ended; a later start means the name does not match.
                         if (startMatch < startSearch || (beginning && (startMatch != startSearch)))
@@ -226,10 +226,10 @@ namespace FileOrganiser.Masks
                             break;
                         }
 
-                        startSearch = startMatch + ss.Length;
+                        startSearch = startMatch + sToken.Length;
                     }
 
-                    if (last == ls.Count - 1)
+                    if (iToken == ls.Count - 1)
                     {
                         // The match succeeds only after the final token, when the name is used up
                         // or a trailing '*' covers the rest.
@@ -239,7 +239,7 @@ namespace FileOrganiser.Masks
                         }
                     }
 
-                    last++;
+                    iToken++;
                 }
             }
 
@@ -400,7 +400,7 @@ namespace FileOrganiser.Masks
                 return null;
             }
 
-            List<String> ls = sExts.Split(new string[] { MasksSeparator }, StringSplitOptions.RemoveEmptyEntries).ToList<String>();
+            List<String> ls = sExts.Split(new string[] { MasksSeparator }, StringSplitOptions.RemoveEmptyEntries).ToList();
 
             return ls.Select(e => e.Trim().ToLowerInvariant());
         }

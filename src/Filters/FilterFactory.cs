@@ -117,12 +117,12 @@ namespace FileOrganiser.Filters
             {
                 // Add-ins are searched only one folder below "filters". DLLs placed directly in
                 // "filters" are not loaded.
-                string[] sDir = Directory.GetDirectories(Program.Path + "\\filters\\");
-                foreach (string sLib in sDir)
+                string[] sDirs = Directory.GetDirectories(Program.Path + "\\filters\\");
+                foreach (string sDir in sDirs)
                 {
-                    string[] sSubDir = Directory.GetFiles(sLib, "*.dll");
-                    foreach (string subsLib in sSubDir)
-                        Add(new CLFilter(subsLib));
+                    string[] sLibs = Directory.GetFiles(sDir, "*.dll");
+                    foreach (string sLib in sLibs)
+                        Add(new CLFilter(sLib));
                 }
             }
 

@@ -95,7 +95,7 @@ namespace FileOrganiser.Filters
             Add(new LastAccessTimeFilter());
             // Last-write time is the filter selected on start. It must stay in the list, because
             // Filter is set to it at the end of the constructor.
-            DefaultFilter = (IFilter)new LastWriteTimeFilter();
+            DefaultFilter = new LastWriteTimeFilter();
             Add(DefaultFilter);
             Add(new CreationTimeFilter());
             Add(new FilesFilter());
@@ -390,8 +390,7 @@ namespace FileOrganiser.Filters
         /// </summary>
         public virtual Object Clone()
         {
-            Type type = GetType();
-            CGeneralFilter o = (CGeneralFilter)Activator.CreateInstance(type);
+            CGeneralFilter o = (CGeneralFilter)Activator.CreateInstance(GetType());
             if (o == null)
                 return null;
             o.Formatter = (IFormatter)Formatter.Clone();

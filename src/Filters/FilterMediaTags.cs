@@ -150,7 +150,6 @@ namespace FileOrganiser.Filters
         {
             get
             {
-                {
                     List<STag> lstXmpTags = new List<STag>
                     {
                         // All the Image
@@ -257,7 +256,6 @@ namespace FileOrganiser.Filters
                         dicXmpTags[sT.uiProp] = sT;
                     }
                     return dicXmpTags;
-                }
             }
         }
         /// <summary>
@@ -769,8 +767,7 @@ namespace FileOrganiser.Filters
         {
             if (Formatter == null)
                 return null;
-            Object o = GetValue(fi);
-            return Formatter.GetLevels(o);
+            return Formatter.GetLevels(GetValue(fi));
         }
         public bool Deinitialise()
         {

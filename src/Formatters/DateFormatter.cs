@@ -50,9 +50,9 @@ namespace FileOrganiser.Formatters
 
             // Needs Refresh to have run first; before that lsLevelNames is null and the loop
             // throws.
-            foreach (string lsLevelName in lsLevelNames)
+            foreach (string sLevelName in lsLevelNames)
             {
-                sb.Append(lsLevelName);
+                sb.Append(sLevelName);
                 if (x < lsLevelNames.Count - 1)
                 {
                     sb.Append(" -> ");
@@ -66,23 +66,23 @@ namespace FileOrganiser.Formatters
         {
             // Builds the localized level names shown to the user, for example "[Year] . [Month]"
             // with "." as the date separator.
-            string test = sFFFormat;
+            string sNames = sFFFormat;
 
-            test = test.Replace("[Y]", "[" + Texts.Formatters_Year + "]");
-            test = test.Replace("[M]", "[" + Texts.Formatters_Month + "]");
-            test = test.Replace("[D]", "[" + Texts.Formatters_Day + "]");
-            test = test.Replace("[W]", "[" + Texts.Formatters_WeekDay + "]");
-            test = test.Replace("[h]", "[" + Texts.Formatters_Hour + "]");
-            test = test.Replace("[m]", "[" + Texts.Formatters_Min + "]");
-            test = test.Replace("[s]", "[" + Texts.Formatters_Sec + "]");
+            sNames = sNames.Replace("[Y]", "[" + Texts.Formatters_Year + "]");
+            sNames = sNames.Replace("[M]", "[" + Texts.Formatters_Month + "]");
+            sNames = sNames.Replace("[D]", "[" + Texts.Formatters_Day + "]");
+            sNames = sNames.Replace("[W]", "[" + Texts.Formatters_WeekDay + "]");
+            sNames = sNames.Replace("[h]", "[" + Texts.Formatters_Hour + "]");
+            sNames = sNames.Replace("[m]", "[" + Texts.Formatters_Min + "]");
+            sNames = sNames.Replace("[s]", "[" + Texts.Formatters_Sec + "]");
 
             // Separators are swapped only after the tokens, because the tokens themselves contain
             // no '/', ':' or ','.
-            test = test.Replace("/", " " + sDateSeparator + " ");
-            test = test.Replace(":", " " + sTimeSeparator + " ");
-            test = test.Replace(",", " " + sWeekSeparator + " ");
+            sNames = sNames.Replace("/", " " + sDateSeparator + " ");
+            sNames = sNames.Replace(":", " " + sTimeSeparator + " ");
+            sNames = sNames.Replace(",", " " + sWeekSeparator + " ");
 
-            lsLevelNames = test.Split('~').ToList();
+            lsLevelNames = sNames.Split('~').ToList();
         }
 
         public object Clone()
@@ -112,20 +112,20 @@ namespace FileOrganiser.Formatters
         {
             // Any text outside the tokens and separators is passed on unchanged into the .NET
             // format string.
-            string test = sFFFormat;
+            string sFormat = sFFFormat;
 
-            test = test.Replace("[Y]", dateFormatters.sYearFormat);
-            test = test.Replace("[M]", dateFormatters.sMonthFormat);
-            test = test.Replace("[D]", dateFormatters.sDayFormat);
-            test = test.Replace("[W]", dateFormatters.sWeekDayFormat);
-            test = test.Replace("[h]", dateFormatters.sHourFormat);
-            test = test.Replace("[m]", dateFormatters.sMinuteFormat);
-            test = test.Replace("[s]", dateFormatters.sSecondFormat);
-            test = test.Replace("/", dateFormatters.sDateSeparator);
-            test = test.Replace(":", dateFormatters.sTimeSeparator);
-            test = test.Replace(",", dateFormatters.sWeekSeparator);
+            sFormat = sFormat.Replace("[Y]", dateFormatters.sYearFormat);
+            sFormat = sFormat.Replace("[M]", dateFormatters.sMonthFormat);
+            sFormat = sFormat.Replace("[D]", dateFormatters.sDayFormat);
+            sFormat = sFormat.Replace("[W]", dateFormatters.sWeekDayFormat);
+            sFormat = sFormat.Replace("[h]", dateFormatters.sHourFormat);
+            sFormat = sFormat.Replace("[m]", dateFormatters.sMinuteFormat);
+            sFormat = sFormat.Replace("[s]", dateFormatters.sSecondFormat);
+            sFormat = sFormat.Replace("/", dateFormatters.sDateSeparator);
+            sFormat = sFormat.Replace(":", dateFormatters.sTimeSeparator);
+            sFormat = sFormat.Replace(",", dateFormatters.sWeekSeparator);
 
-            lsDisplayFormatLevels = test.Split('~').ToList();
+            lsDisplayFormatLevels = sFormat.Split('~').ToList();
 
             // The separators are stored before Refresh so the display names use the new ones.
             sWeekSeparator = dateFormatters.sWeekSeparator;
@@ -157,7 +157,7 @@ namespace FileOrganiser.Formatters
             else
             {
                 List<ISortValue> lLevels = new List<ISortValue>();
-                string test = "";
+                string sValue = "";
                 // The parts start at 1 January of year 4, 00:00:00, so the sort key is always a
                 // valid DateTime, whichever parts a level carries; 4 is a leap year, so a level
                 // without the year still takes 29 February.
@@ -183,7 +183,7 @@ namespace FileOrganiser.Formatters
 
                     // Formats with the interface culture, so month and weekday names follow the
                     // language the user picked.
-                    test = d.Value.ToString(fLevel, CultureManager.ApplicationUICulture.DateTimeFormat);
+                    sValue = d.Value.ToString(fLevel, CultureManager.ApplicationUICulture.DateTimeFormat);
 
                     foreach (string fCharacter in lsFormatLevels[iLevel])
                     {
@@ -215,7 +215,7 @@ namespace FileOrganiser.Formatters
 
                     // An empty format result, for example when the separator is "" and every part
                     // renders empty, is shown as unknown but keeps its date sort key.
-                    if (string.IsNullOrEmpty(test))
+                    if (string.IsNullOrEmpty(sValue))
                     {
                         lLevels.Add(new DateValue
                         {
@@ -227,7 +227,7 @@ namespace FileOrganiser.Formatters
                     {
                         lLevels.Add(new DateValue
                         {
-                            Value = test,
+                            Value = sValue,
                             Sort = new DateTime(iYear, iMonth, iDay, iHour, iMinute, iSecond)
                         });
                     }

@@ -150,6 +150,7 @@ namespace FileOrganiser.Filters
         {
             get
             {
+                {
                     List<STag> lstXmpTags = new List<STag>
                     {
                         // All the Image
@@ -256,6 +257,7 @@ namespace FileOrganiser.Filters
                         dicXmpTags[sT.uiProp] = sT;
                     }
                     return dicXmpTags;
+                }
             }
         }
         /// <summary>

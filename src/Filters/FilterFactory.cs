@@ -95,7 +95,7 @@ namespace FileOrganiser.Filters
             Add(new LastAccessTimeFilter());
             // Last-write time is the filter selected on start. It must stay in the list, because
             // Filter is set to it at the end of the constructor.
-            DefaultFilter = (IFilter)new LastWriteTimeFilter();
+            DefaultFilter = new LastWriteTimeFilter();
             Add(DefaultFilter);
             Add(new CreationTimeFilter());
             Add(new FilesFilter());
@@ -117,12 +117,12 @@ namespace FileOrganiser.Filters
             {
                 // Add-ins are searched only one folder below "filters". DLLs placed directly in
                 // "filters" are not loaded.
-                string[] sDir = Directory.GetDirectories(Program.Path + "\\filters\\");
-                foreach (string sLib in sDir)
+                string[] sDirs = Directory.GetDirectories(Program.Path + "\\filters\\");
+                foreach (string sDir in sDirs)
                 {
-                    string[] sSubDir = Directory.GetFiles(sLib, "*.dll");
-                    foreach (string subsLib in sSubDir)
-                        Add(new CLFilter(subsLib));
+                    string[] sLibs = Directory.GetFiles(sDir, "*.dll");
+                    foreach (string sLib in sLibs)
+                        Add(new CLFilter(sLib));
                 }
             }
 
@@ -390,8 +390,7 @@ namespace FileOrganiser.Filters
         /// </summary>
         public virtual Object Clone()
         {
-            Type type = GetType();
-            CGeneralFilter o = (CGeneralFilter)Activator.CreateInstance(type);
+            CGeneralFilter o = (CGeneralFilter)Activator.CreateInstance(GetType());
             if (o == null)
                 return null;
             o.Formatter = (IFormatter)Formatter.Clone();

@@ -769,8 +769,7 @@ namespace FileOrganiser.Filters
         {
             if (Formatter == null)
                 return null;
-            Object o = GetValue(fi);
-            return Formatter.GetLevels(o);
+            return Formatter.GetLevels(GetValue(fi));
         }
         public bool Deinitialise()
         {

@@ -19,11 +19,11 @@ namespace FileOrganiser.Data
 		public delegate bool OnOrganiseItemDelegate(List<ISortValue> lsLevels, FileInfoEx fi, Object oParam);
 		public delegate void OnOrganiseProgressDelegate(String sStatusText);
 		public delegate void OnRemoveAllItemsDelegate(List<ISortValue> lsLevels, List<FileInfoEx> lsItems, Object oParam);
-		public delegate void OnRemoveItemDelegate(List<ISortValue> lsLevels, FileInfoEx lsItems, Object oParam);
+		public delegate void OnRemoveItemDelegate(List<ISortValue> lsLevels, FileInfoEx fi, Object oParam);
 		public delegate void OnSelectAllItemsDelegate(List<FileInfoEx> lsItems, Object oParam);
 		public delegate void OnSelectItemDelegate(List<ISortValue> sLevels, FileInfoEx fi, Object oParam);
 		public delegate void OnSelectItemsProgressDelegate(String sStatusText);
-		public delegate void OnTransferItemDelegate(bool bMove, List<ISortValue> lsSrcLevels, FileInfoEx lsSrcFI, List<ISortValue> lsDstLevels, FileInfoEx lsDstFI, Object oParam);
+		public delegate void OnTransferItemDelegate(bool bMove, List<ISortValue> lsSrcLevels, FileInfoEx fiSrc, List<ISortValue> lsDstLevels, FileInfoEx fiDst, Object oParam);
 
 		private FileStructure fsRoot;
 		/// <summary>

@@ -93,7 +93,7 @@ namespace FileOrganiser.Data
 						AddFileInfo(fi, filter, OnOrganiseItem, oParam);
 					}
 
-					Organise(Extensions.Select<DirectoryInfo, String>(new List<DirectoryInfo>(ff.GetFolders()), x => x.FullName), mask, filter, sStatusText + iItemsCount.ToString() + " \\ ", OnOrganiseItem, OnOrganiseProgress, Cancel, oParam);
+					Organise(new List<DirectoryInfo>(ff.GetFolders()).Select(x => x.FullName), mask, filter, sStatusText + iItemsCount.ToString() + " \\ ", OnOrganiseItem, OnOrganiseProgress, Cancel, oParam);
 
 					iItemsCount--;
 					OnOrganiseProgress(sStatusText + iItemsCount.ToString() + " \\ ");

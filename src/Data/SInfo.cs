@@ -29,13 +29,13 @@ namespace FileOrganiser.Data
 
         #region Ctor
 
-        public SInfo(List<string> li, IMask m, IFilter f, bool c)
+        public SInfo(List<string> lsFiles, IMask mask, IFilter filter, bool bClone)
         {
-            if (li != null)
-                lsItems = li;
-            bClone = c;
-            Mask = m;
-            Filter = f;
+            if (lsFiles != null)
+                lsItems = lsFiles;
+            this.bClone = bClone;
+            Mask = mask;
+            Filter = filter;
         }
 
         #endregion

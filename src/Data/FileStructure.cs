@@ -256,14 +256,14 @@ namespace FileOrganiser.Data
 		/// </summary>
 		public List<FileInfoEx> Add(List<List<ISortValue>> lslsLevels, int iLevel, System.IO.FileInfo ofi, FileO.OnOrganiseItemDelegate OnOrganiseItem, Object oParam)
 		{
-			List<FileInfoEx> lsfsResult = new List<FileInfoEx>();
+			List<FileInfoEx> lsfiResult = new List<FileInfoEx>();
 
 			foreach (List<ISortValue> lsLevels in lslsLevels)
 			{
-				lsfsResult.Add(Add(lsLevels, iLevel, ofi, OnOrganiseItem, oParam));
+				lsfiResult.Add(Add(lsLevels, iLevel, ofi, OnOrganiseItem, oParam));
 			}
 
-			return lsfsResult;
+			return lsfiResult;
 		}
 
 		/// <summary>

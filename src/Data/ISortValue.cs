@@ -1,6 +1,6 @@
 using System;
 
-namespace  FileOrganiser.Data
+namespace FileOrganiser.Data
 {
     public interface ISortValue : IComparable<ISortValue>
     {

@@ -19,11 +19,11 @@ namespace FileOrganiser.Data
 		public delegate bool OnOrganiseItemDelegate(List<ISortValue> lsLevels, FileInfoEx fi, Object oParam);
 		public delegate void OnOrganiseProgressDelegate(String sStatusText);
 		public delegate void OnRemoveAllItemsDelegate(List<ISortValue> lsLevels, List<FileInfoEx> lsItems, Object oParam);
-		public delegate void OnRemoveItemDelegate(List<ISortValue> lsLevels, FileInfoEx lsItems, Object oParam);
+		public delegate void OnRemoveItemDelegate(List<ISortValue> lsLevels, FileInfoEx fi, Object oParam);
 		public delegate void OnSelectAllItemsDelegate(List<FileInfoEx> lsItems, Object oParam);
 		public delegate void OnSelectItemDelegate(List<ISortValue> sLevels, FileInfoEx fi, Object oParam);
 		public delegate void OnSelectItemsProgressDelegate(String sStatusText);
-		public delegate void OnTransferItemDelegate(bool bMove, List<ISortValue> lsSrcLevels, FileInfoEx lsSrcFI, List<ISortValue> lsDstLevels, FileInfoEx lsDstFI, Object oParam);
+		public delegate void OnTransferItemDelegate(bool bMove, List<ISortValue> lsSrcLevels, FileInfoEx fiSrc, List<ISortValue> lsDstLevels, FileInfoEx fiDst, Object oParam);
 
 		private FileStructure fsRoot;
 		/// <summary>
@@ -93,7 +93,7 @@ namespace FileOrganiser.Data
 						AddFileInfo(fi, filter, OnOrganiseItem, oParam);
 					}
 
-					Organise(Extensions.Select<DirectoryInfo, String>(new List<DirectoryInfo>(ff.GetFolders()), x => x.FullName), mask, filter, sStatusText + iItemsCount.ToString() + " \\ ", OnOrganiseItem, OnOrganiseProgress, Cancel, oParam);
+					Organise(new List<DirectoryInfo>(ff.GetFolders()).Select(x => x.FullName), mask, filter, sStatusText + iItemsCount.ToString() + " \\ ", OnOrganiseItem, OnOrganiseProgress, Cancel, oParam);
 
 					iItemsCount--;
 					OnOrganiseProgress(sStatusText + iItemsCount.ToString() + " \\ ");

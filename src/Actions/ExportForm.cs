@@ -34,8 +34,8 @@ namespace FileOrganiser.Actions
         private Label lbComp;
         public string sExportDir;
         public bool ExportMove { get; set; }
-        private ActionEngine.RunDelegate ct;           //Master thread method
-        private ActionEngine.JoinDelegate cu;          //Master thread cancel method
+        private ActionEngine.RunDelegate masterRun;    //Master thread method
+        private ActionEngine.JoinDelegate masterJoin;  //Master thread cancel method
         private long lPosition;                              //Current item
         private long lCount;                                 //Total number of items
         private bool bClosing;                               //User closing dialog during thread cancel
@@ -53,12 +53,12 @@ namespace FileOrganiser.Actions
             [MethodImpl(MethodImplOptions.Synchronized)]
             add
             {
-                ct += value;
+                masterRun += value;
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
-                ct -= value;
+                masterRun -= value;
             }
         }
 
@@ -70,12 +70,12 @@ namespace FileOrganiser.Actions
             [MethodImpl(MethodImplOptions.Synchronized)]
             add
             {
-                cu += value;
+                masterJoin += value;
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
-                cu -= value;
+                masterJoin -= value;
             }
         }
 
@@ -203,11 +203,11 @@ namespace FileOrganiser.Actions
             ShowCompare(false);
             bClosing = false;
             //Start master thread
-            if (ct != null)
+            if (masterRun != null)
             {
                 // Load runs once the dialog is shown, so the master thread only starts when the
                 // form can receive Invoke calls.
-                ct();
+                masterRun();
             }
         }
 
@@ -345,8 +345,8 @@ namespace FileOrganiser.Actions
         /// <returns></returns>
         public bool Run(ActionEngine.RunDelegate run, ActionEngine.JoinDelegate join)
         {
-            ct = run;
-            cu = join;
+            masterRun = run;
+            masterJoin = join;
             //Show dialog - Export_Load() will start master thread
             ShowDialog(Parent);
             return true;
@@ -612,13 +612,13 @@ namespace FileOrganiser.Actions
         {
             if (!bClosing)
             {
-                // The first close is refused. A separate thread waits in cu() so the UI thread
+                // The first close is refused. A separate thread waits in masterJoin() so the UI thread
                 // stays free for the worker's Invoke calls. Waiting on the UI thread would
                 // deadlock them. Once bClosing is set, the next close goes through.
                 e.Cancel = true;
                 //Allow datapopulator to update GUI while it cancels
                 bClosing = true;
-                Thread t = new Thread(() => { cu(); ThreadOnClose(); return; });
+                Thread t = new Thread(() => { masterJoin(); ThreadOnClose(); return; });
                 t.Start();
             }
         }

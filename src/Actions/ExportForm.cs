@@ -369,7 +369,7 @@ namespace FileOrganiser.Actions
             {
                 // Each sort level adds one nested folder. For example, levels "2019" and "Holiday"
                 // give sExportDir\2019\Holiday.
-                sPath = sPath + "\\" + MakeOSName((string)value.ToString());
+                sPath = sPath + "\\" + MakeOSName(value.ToString());
                 if (!Directory.Exists(sPath))
                 {
                     // A folder that can't be made, e.g. where the user may not write, is shown
@@ -585,7 +585,7 @@ namespace FileOrganiser.Actions
             string sDestPath = "";
             foreach (ISortValue value in sLevels)
             {
-                sDestPath = sDestPath + "\\" + MakeOSName((string)value.ToString());
+                sDestPath = sDestPath + "\\" + MakeOSName(value.ToString());
             }
             sDestPath = Extensions.Ellipsis(lbDest.Font, new Size(150, 25), sDestPath);
             lbDest.Text = string.Format(Cultures.Texts.ExportForm_Folders, sSourceDir, sDestPath);

@@ -385,7 +385,7 @@ namespace FileOrganiser.Actions
                     }
                 }
             }
-            bool iCompareResult;
+            bool bEqual;
             string sSrc = fi.FullName;
             string sDst = sPath + "\\" + fi.Name;
             // The file already sits at its sorted place. Going on would compare it with itself.
@@ -399,9 +399,9 @@ namespace FileOrganiser.Actions
                 if (FileCompare.bBC)
                 {
                     ThreadOnFileCompareBegin();
-                    iCompareResult = FCThread.DoCompare(sSrc, sDst, ThreadOnFileCompare, CancelCompare);
+                    bEqual = FCThread.DoCompare(sSrc, sDst, ThreadOnFileCompare, CancelCompare);
                     ThreadOnFileCompareEnd();
-                    if (iCompareResult)
+                    if (bEqual)
                     {
                         if (FileCompare.eBCIS == FileCompare.EFileAction.Rename)
                         {

@@ -35,23 +35,23 @@ namespace FileOrganiser.Actions
 
         private string FileInfoText(string sFile)
         {
-            StringBuilder d = new StringBuilder();
+            StringBuilder sb = new StringBuilder();
             FileInfo fi = new FileInfo(sFile);
-            d.Append(Texts.FileCompare_Name);
-            d.Append(fi.Name);
-            d.Append("\r\n");
-            d.Append(Texts.FileCompare_Folder);
+            sb.Append(Texts.FileCompare_Name);
+            sb.Append(fi.Name);
+            sb.Append("\r\n");
+            sb.Append(Texts.FileCompare_Folder);
             // Only the folder goes through Ellipsis, sized 200x25 in labelD's font. The name and
             // times are written in full.
-            d.Append(labelD.Font.Ellipsis(new Size(200, 25), fi.DirectoryName));
-            d.Append("\r\n");
-            d.Append(Texts.FileCompare_Created);
-            d.Append(fi.CreationTime.ToString());
-            d.Append("\r\n");
-            d.Append(Texts.FileCompare_Modified);
-            d.Append(fi.LastWriteTime.ToString());
-            d.Append("\r\n");
-            return d.ToString();
+            sb.Append(labelD.Font.Ellipsis(new Size(200, 25), fi.DirectoryName));
+            sb.Append("\r\n");
+            sb.Append(Texts.FileCompare_Created);
+            sb.Append(fi.CreationTime.ToString());
+            sb.Append("\r\n");
+            sb.Append(Texts.FileCompare_Modified);
+            sb.Append(fi.LastWriteTime.ToString());
+            sb.Append("\r\n");
+            return sb.ToString();
         }
 
         private Imaging imaging = new Imaging();

@@ -91,8 +91,7 @@ namespace FileOrganiser.Actions
                 {
                     if (image != null)
                     {
-                        Image img = Imaging.ResizeImage(image, 96, 96);
-                        pictureBoxD.Image = img;
+                        pictureBoxD.Image = Imaging.ResizeImage(image, 96, 96);
                     }
                 }
 
@@ -101,8 +100,7 @@ namespace FileOrganiser.Actions
                 {
                     if (image != null)
                     {
-                        Image img = Imaging.ResizeImage(image, 96, 96);
-                        pictureBoxS.Image = img;
+                        pictureBoxS.Image = Imaging.ResizeImage(image, 96, 96);
                     }
                 }
             }

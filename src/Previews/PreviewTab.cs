@@ -413,9 +413,9 @@ namespace FileOrganiser.Previews
             // Refresh the last piece of information
             if (Item != null)
             {
-                FileInfo h = Item;
+                FileInfo fiItem = Item;
                 Item = null;
-                Item = h;
+                Item = fiItem;
             }
         }
 

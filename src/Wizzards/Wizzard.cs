@@ -134,7 +134,7 @@ namespace FileOrganiser.Wizzards
 		{
 			uiFlags = uiF;
 
-            for(uint i = 2; i < 64; i *= 2) {
+            for(uint i = (uint)ETab.MASKS; i < (uint)ETab.ENDOFTAB; i *= 2) {
                 Menu[i].Enabled = ((ETab)(i & uiFlags) == (ETab)i);
             }
 
@@ -146,7 +146,7 @@ namespace FileOrganiser.Wizzards
 		/// </summary>
 		public void LoadFirst()
 		{
-            for (uint i = 2; i < 64; i *= 2) {
+            for (uint i = (uint)ETab.MASKS; i < (uint)ETab.ENDOFTAB; i *= 2) {
 			    if (Menu[i].Enabled) {
 				    LoadTab(i);
 				    break;
@@ -176,7 +176,7 @@ namespace FileOrganiser.Wizzards
         /// page.
         /// </summary>
         public uint GetPrev() {
-            for (uint i = Tab / 2; i > 1; i /= 2) {
+            for (uint i = Tab / 2; i > (uint)ETab.BEGINOFTAB; i /= 2) {
                 if (Menu[i].Enabled)
                     return i;
             }
@@ -187,7 +187,7 @@ namespace FileOrganiser.Wizzards
         /// Steps up one bit at a time below ENDOFTAB (64); 0 means this is the last enabled page.
         /// </summary>
         public uint GetNext() {
-            for (uint i = Tab * 2; i < 64; i *= 2) {
+            for (uint i = Tab * 2; i < (uint)ETab.ENDOFTAB; i *= 2) {
                 if (Menu[i].Enabled)
                     return i;
             }

@@ -67,31 +67,31 @@ namespace FileOrganiser.Preferences
 					break;
 				case EChange.DELETE:
 					// Locate the node
-					TreeNode	node1 = null;
-					TreeNode	node2 = null;
+					TreeNode	nodeMask = null;
+					TreeNode	nodeSpacer = null;
 					foreach (TreeNode n in tvPreset.Nodes)
 					{
-						if (node1 != null)
+						if (nodeMask != null)
 						{
-							node2 = n;
+							nodeSpacer = n;
 							break;
 						}
 						IMask	m = n.Tag as IMask;
 						if (m != null && mask == m)
 						{
-							node1 = n;
+							nodeMask = n;
 						}
 					}
 
 					// Remove the node
-					if (node1 != null)
+					if (nodeMask != null)
 					{
-						tvPreset.Nodes.Remove(node1);
+						tvPreset.Nodes.Remove(nodeMask);
 					}
 					// The spacer after the mask node is removed with it.
-					if (node2 != null)
+					if (nodeSpacer != null)
 					{
-						tvPreset.Nodes.Remove(node2);
+						tvPreset.Nodes.Remove(nodeSpacer);
 					}
 
 					// Select nothing
@@ -148,26 +148,26 @@ namespace FileOrganiser.Preferences
 					node.Nodes[0].Text = mask.Data;
 				}
 
-				TreeNode	sel = node.Nodes[0];
+				TreeNode	nodeData = node.Nodes[0];
 				int			i = 0;
 				foreach (string s in mask.Split)
 				{
-					if (i < sel.Nodes.Count)
+					if (i < nodeData.Nodes.Count)
 					{
-						sel.Nodes[i].Text = s;
+						nodeData.Nodes[i].Text = s;
 					}
 					else
 					{
-						TreeNode	n = sel.Nodes.Add("", s, sel.ImageIndex, sel.ImageIndex);
+						TreeNode	n = nodeData.Nodes.Add("", s, nodeData.ImageIndex, nodeData.ImageIndex);
 						n.Tag = mask;
 					}
 					++i;
 				}
 				// Drops leftover pieces when Split got shorter: going from 3 pieces to 2 removes
 				// the third node.
-				while (i < sel.Nodes.Count)
+				while (i < nodeData.Nodes.Count)
 				{
-					sel.Nodes.RemoveAt(i);
+					nodeData.Nodes.RemoveAt(i);
 				}
 				node.Expand();
 

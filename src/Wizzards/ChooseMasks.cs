@@ -56,8 +56,8 @@ namespace FileOrganiser.Wizzards
         }
         /// <summary>
         /// Keeps the list in step with factory changes. EDIT renames the matching row and DELETE
-        /// removes it. NEW goes before the first row that is neither ALL type nor the new mask, so
-        /// it lands after the leading ALL rows; if there is no such row, it is appended.
+        /// removes it. NEW goes before the first row that is neither SYSTEM type nor the new mask, so
+        /// it lands after the leading SYSTEM rows; if there is no such row, it is appended.
         /// </summary>
         public void OnMaskChange(IMask mask, EChange e)
         {
@@ -99,7 +99,7 @@ namespace FileOrganiser.Wizzards
                             case EChange.NEW:
                                 if (m.Type == MaskFactory.EType.SYSTEM)
                                 {
-                                    // ALL-type rows are passed over so the new mask is not placed
+                                    // SYSTEM-type rows are passed over so the new mask is not placed
                                     // ahead of them.
                                     break;
                                 }

@@ -78,15 +78,15 @@ namespace FileOrganiser
             SplashScreen = new SplashScreen();
             SplashScreen.Display();
 
-            foreach (String a in sArgs)
+            foreach (String sArgument in sArgs)
             {
                 // Each quote in an argument is escaped to \" and the text is then split on the
                 // quote itself, so the pieces keep a trailing backslash before Trim. Empty pieces
                 // are skipped, and a piece that only held spaces is dropped after trimming.
-                foreach (String b in a.Replace("\"", "\\\"").Split('"'))
-                    if (!String.IsNullOrEmpty(b))
+                foreach (String sPiece in sArgument.Replace("\"", "\\\"").Split('"'))
+                    if (!String.IsNullOrEmpty(sPiece))
                     {
-                        String sArg = b.Trim();
+                        String sArg = sPiece.Trim();
                         if (sArg.Length > 0)
                         {
                             // A leading slash marks an option. Options that are not recognised are

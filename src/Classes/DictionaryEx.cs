@@ -12,7 +12,7 @@ namespace FileOrganiser.Classes
 	/// Keys map to list positions, so entries are never removed singly, which keeps every stored
 	/// index valid.
 	/// </summary>
-	public class DictionaryEx1<K, V> : IEnumerable<KeyValuePair<K, V>> where V : class, IDisposable
+	public class DisposingDictionary<K, V> : IEnumerable<KeyValuePair<K, V>> where V : class, IDisposable
 	{
 		private Dictionary<K, int> dcIndex = new Dictionary<K, int>();
 		private List<V> lsData = new List<V>();
@@ -58,8 +58,7 @@ namespace FileOrganiser.Classes
 			{
 				if (lsData[i] != null)
 				{
-					var v = lsData[i];
-					v.Dispose();
+					lsData[i].Dispose();
 					lsData[i] = null;
 				}
 			}
@@ -85,10 +84,10 @@ namespace FileOrganiser.Classes
 		/// </summary>
 		public class Enumerator : IEnumerator<KeyValuePair<K, V>>
 		{
-			private DictionaryEx1<K, V> dcEx;
+			private DisposingDictionary<K, V> dcEx;
 			private Dictionary<K, int>.Enumerator enumerator;
 
-			public Enumerator(DictionaryEx1<K, V> dcEx)
+			public Enumerator(DisposingDictionary<K, V> dcEx)
 			{
 				this.dcEx = dcEx;
 

@@ -11,21 +11,19 @@ namespace FileOrganiser.Classes
 		/// Maps a key to the image index it was first added at; later adds with the same key reuse
 		/// that index.
 		/// </summary>
-		private Dictionary<String, int> s_dcExtImage;
-		private List<int> s_lsIndexes;
+		private Dictionary<String, int> dcExtImage;
+		private List<int> lsIndexes;
 		private ImageList iL;
 		private bool bUseFileThumb;
 
 		public ImageL(int iW, int iH, bool bUFT)
 		{
-			{
-				s_dcExtImage = new Dictionary<string, int>();
-				s_lsIndexes = new List<int>();
-				iL = new ImageList();
-				iL.ImageSize = new Size(iW, iH);
-				iL.ColorDepth = ColorDepth.Depth32Bit;
-				bUseFileThumb = bUFT;
-			}
+			dcExtImage = new Dictionary<string, int>();
+			lsIndexes = new List<int>();
+			iL = new ImageList();
+			iL.ImageSize = new Size(iW, iH);
+			iL.ColorDepth = ColorDepth.Depth32Bit;
+			bUseFileThumb = bUFT;
 		}
 
 		public ImageList IL
@@ -35,9 +33,9 @@ namespace FileOrganiser.Classes
 
 		public int AddImage(Image img, String sKey)
 		{
-			if (s_dcExtImage.ContainsKey(sKey))
+			if (dcExtImage.ContainsKey(sKey))
 			{
-				return s_dcExtImage[sKey];
+				return dcExtImage[sKey];
 			}
 			// At most two attempts: if adding throws, a garbage collection runs before the retry.
 			// If both fail, -1 is returned and the key is not recorded, so a later add tries again.
@@ -57,8 +55,8 @@ namespace FileOrganiser.Classes
 				}
 			}
 			if (iL.Images.Count == iCount) return -1;
-			s_dcExtImage[sKey] = iL.Images.Count - 1;
-			s_lsIndexes.Add(iL.Images.Count - 1);
+			dcExtImage[sKey] = iL.Images.Count - 1;
+			lsIndexes.Add(iL.Images.Count - 1);
 			return iL.Images.Count - 1;
 		}
 
@@ -86,9 +84,9 @@ namespace FileOrganiser.Classes
 
 		public int GetIndex(String sKey)
 		{
-			if (s_dcExtImage.ContainsKey(sKey))
+			if (dcExtImage.ContainsKey(sKey))
 			{
-				return s_dcExtImage[sKey];
+				return dcExtImage[sKey];
 			}
 			return -1;
 		}
@@ -100,8 +98,8 @@ namespace FileOrganiser.Classes
 
 		public void Clear()
 		{
-			s_dcExtImage.Clear();
-			s_lsIndexes.Clear();
+			dcExtImage.Clear();
+			lsIndexes.Clear();
 			iL.Images.Clear();
 		}
 	}
@@ -123,11 +121,11 @@ namespace FileOrganiser.Classes
 
 		public int AddImage(Image img, String sKey)
 		{
-			int ret; lock (iL)
+			lock (iL)
 			{
 				if (iL.Images.ContainsKey(sKey))
 				{
-					ret = iL.Images.IndexOfKey(sKey);
+					return iL.Images.IndexOfKey(sKey);
 				}
 				else
 				{
@@ -145,7 +143,6 @@ namespace FileOrganiser.Classes
 					return iL.Images.Count - 1;
 				}
 			}
-			return ret;
 		}
 
 		public int AddImage(Image img)

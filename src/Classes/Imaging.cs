@@ -52,10 +52,10 @@ namespace FileOrganiser.Classes
 		{
 			try
 			{
-				Image m_image = GetFileThumb(fi);
-				if (m_image == null)
-					m_image = GetFileIcon(fi);
-				return m_image;
+				Image img = GetFileThumb(fi);
+				if (img == null)
+					img = GetFileIcon(fi);
+				return img;
 			}
 			catch (Exception) { }
 			return null;
@@ -88,14 +88,12 @@ namespace FileOrganiser.Classes
 					bm = new Bitmap((int)fTW, (int)fTH);
 					using (Graphics grfx = Graphics.FromImage(bm))
 					{
-						{
-							fW /= ratioX;
-							fH /= ratioY;
-							X = Math.Abs((fW - fTW) / 2f);
-							Y = Math.Abs((fH - fTH) / 2f);
+						fW /= ratioX;
+						fH /= ratioY;
+						X = Math.Abs((fW - fTW) / 2f);
+						Y = Math.Abs((fH - fTH) / 2f);
 
-							grfx.DrawImage(img, X, Y, fW, fH);
-						}
+						grfx.DrawImage(img, X, Y, fW, fH);
 					}
 					return bm;
 				}

@@ -222,18 +222,18 @@ namespace FileOrganiser.Controls
             // Off so the list can take the exact gap height computed in OnGroupClick.
             listbox.IntegralHeight = false;
 
-            SAInfo si2 = new SAInfo();
-            si2.button = button;
-            si2.listbox = listbox;
+            SAInfo siNew = new SAInfo();
+            siNew.button = button;
+            siNew.listbox = listbox;
 
-            list.Add(si2);
+            list.Add(siNew);
 
             this.Controls.Add(button);
             this.Controls.Add(listbox);
 
             if (current == null)
             {
-                current = si2;
+                current = siNew;
             }
 
             OnGroupClick(null, new EventArgs());

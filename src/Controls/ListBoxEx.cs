@@ -18,7 +18,7 @@ namespace FileOrganiser.Controls
 		/// Holds one image index per Add or Insert call, at the position given to its item. It is
 		/// indexed by item position when drawing.
 		/// </summary>
-		private List<int> dcItemImage = new List<int>();
+		private List<int> lsItemImage = new List<int>();
 
 		public ListBoxEx()
 			: base()
@@ -45,7 +45,7 @@ namespace FileOrganiser.Controls
 			// Icon-taking overloads append the image and record the item's position as its image
 			// index, which only matches while every item comes with an image of its own.
 			this.ILIcons.Images.Add(Icon);
-			dcItemImage.Add(iRet);
+			lsItemImage.Add(iRet);
 
 			return iRet;
 		}
@@ -59,7 +59,7 @@ namespace FileOrganiser.Controls
 			this.Items.Insert(iIndex, cbItem);
 
 			this.ILIcons.Images.Add(Icon);
-			dcItemImage.Insert(iIndex, ILIcons.Images.Count - 1);
+			lsItemImage.Insert(iIndex, ILIcons.Images.Count - 1);
 
 			return iIndex;
 		}
@@ -72,7 +72,7 @@ namespace FileOrganiser.Controls
 
 			int iRet = this.Items.Add(cbItem);
 
-			dcItemImage.Add(imgIndex);
+			lsItemImage.Add(imgIndex);
 
 			return iRet;
 		}
@@ -85,7 +85,7 @@ namespace FileOrganiser.Controls
 
 			this.Items.Insert(iIndex, cbItem);
 
-			dcItemImage.Insert(iIndex, imgIndex);
+			lsItemImage.Insert(iIndex, imgIndex);
 
 			return iIndex;
 		}
@@ -95,7 +95,7 @@ namespace FileOrganiser.Controls
 			this.Items.Clear();
 
 			this.ILIcons.Images.Clear();
-			this.dcItemImage.Clear();
+			this.lsItemImage.Clear();
 		}
 
 		private void DrawItemHandler(Object sender, DrawItemEventArgs e)
@@ -118,9 +118,9 @@ namespace FileOrganiser.Controls
 			Rectangle rect = e.Bounds;
 			rect.Inflate( -2, -2 );
 
-			if (e.Index < dcItemImage.Count)
+			if (e.Index < lsItemImage.Count)
 			{
-				int imgIndex = dcItemImage[e.Index];
+				int imgIndex = lsItemImage[e.Index];
 				// Items whose image index has no image are drawn with text only.
 				if (imgIndex < ILIcons.Images.Count)
 				{

@@ -116,7 +116,7 @@ namespace FileOrganiser.Controls
 
         public List<object> Groups
         {
-            get { return Extensions.Select<SAInfo, object>(list, x => x.button.Tag); }
+            get { return list.Select(x => x.button.Tag); }
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace FileOrganiser.Controls
       {
         foreach (int iIndex in SelectedIndices) 
         {
-          yield return (ListViewItem)Items[iIndex];
+          yield return Items[iIndex];
         }
       }
     }
@@ -355,10 +355,9 @@ namespace FileOrganiser.Controls
         // control never applies its own range on top of this one.
         if (ModifierKeys == Keys.Shift)
         {
-          IntPtr dw = m.LParam;
           // The low and high 16 bits of lParam hold x and y. The cast to short keeps coordinates
           // left of or above the client area negative.
-          int x = (short)(dw).ToInt32();
+          int x = (short)m.LParam.ToInt32();
           int y = (short)(m.LParam.ToInt32() >> 16);
 
           ListViewHitTestInfo info = HitTest(new Point(x, y));
@@ -586,7 +585,7 @@ namespace FileOrganiser.Controls
     private void OnRetrieveVirtualItem(object sender,
       RetrieveVirtualItemEventArgs e)
     {
-      e.Item = (ListViewItem)Items[e.ItemIndex];
+      e.Item = Items[e.ItemIndex];
     }
 
     private void OnCacheVirtualItems(object sender,

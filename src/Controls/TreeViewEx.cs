@@ -27,7 +27,7 @@ namespace FileOrganiser.Controls
             // The full label is saved as the tooltip before shortening, so the order matters;
             // swapping these lines would store the shortened text.
             tn.ToolTipText = tn.Text;
-            tn.Text = FileOrganiser.Classes.Extensions.Ellipsis(Font, new Size(200,25), tn.Text);
+            tn.Text = Font.Ellipsis(new Size(200,25), tn.Text);
         }
 
         protected override void OnMouseMove(MouseEventArgs e)
@@ -39,8 +39,8 @@ namespace FileOrganiser.Controls
                 {
                     // The tooltip is only reset when the text changes, since setting it on every
                     // mouse move restarts it and makes it flicker.
-                    if (tn.ToolTipText.ToString() != toolTip.GetToolTip(this)) // don't flicker
-                        toolTip.SetToolTip(this, tn.ToolTipText.ToString());
+                    if (tn.ToolTipText != toolTip.GetToolTip(this)) // don't flicker
+                        toolTip.SetToolTip(this, tn.ToolTipText);
                 }
                 else
                     toolTip.SetToolTip(this, "");

@@ -23,7 +23,7 @@ namespace FileOrganiser.Controls
         public void Ellipsis(TreeNode tn)
         {
             tn.ToolTipText = tn.Text;
-            tn.Text = Extensions.Ellipsis(Font, new Size(200, 25), tn.Text);
+            tn.Text = Font.Ellipsis(new Size(200, 25), tn.Text);
         }
         protected override void OnMouseMove(MouseEventArgs e)
         {
@@ -34,9 +34,9 @@ namespace FileOrganiser.Controls
                 {
                     // The tooltip is only set again when the hovered node's text differs, so
                     // moving within one node does not restart it.
-                    if (node.ToolTipText.ToString() != toolTip.GetToolTip(this))
+                    if (node.ToolTipText != toolTip.GetToolTip(this))
                     {
-                        toolTip.SetToolTip(this, node.ToolTipText.ToString());
+                        toolTip.SetToolTip(this, node.ToolTipText);
                     }
                 }
                 else

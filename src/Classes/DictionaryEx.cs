@@ -114,8 +114,7 @@ namespace FileOrganiser.Classes
 			{
 				get
 				{
-					var kvp = enumerator.Current;
-					return new KeyValuePair<K, V>(kvp.Key, dcEx.lsData[enumerator.Current.Value]);
+					return new KeyValuePair<K, V>(enumerator.Current.Key, dcEx.lsData[enumerator.Current.Value]);
 				}
 			}
 		}

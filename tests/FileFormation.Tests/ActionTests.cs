@@ -29,10 +29,12 @@ namespace FileFormation.Tests
             ExportForm export = (ExportForm)Program.Config.actionFactory.Actions[iAction];
             export.sExportDir = sDest;
             ActionEngine engine = new ActionEngine() { action = export, fileOrganiser = Program.Config.fileOrganiser };
-            Post(f => export.Run(() => (bool)Call(engine, "RunThread"), () => (bool)Call(engine, "Join")));
-            WaitFor(f => export.Visible);
+            // Done once Run returns: under Mono the dialog may hide before its modal loop ends,
+            // and a Run posted in between is refused as already shown.
+            bool bDone = false;
+            Post(f => { export.Run(() => (bool)Call(engine, "RunThread"), () => (bool)Call(engine, "Join")); bDone = true; });
             whileOpen?.Invoke();
-            WaitFor(f => !export.Visible);
+            WaitFor(f => bDone);
         }
 
         [Fact]
